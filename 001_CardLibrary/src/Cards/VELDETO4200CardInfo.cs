@@ -5,7 +5,7 @@ namespace CardLibrary.Cards
     /// <summary>
     /// Represents all the information of a card including Type, Identification number and UI field.
     /// </summary>
-    public class VELDETO4200CardInfo : CardInfo
+    public class VELDETO4200CardInfo : VELDETO2200CardInfo
     {
         public override string IDString
         {

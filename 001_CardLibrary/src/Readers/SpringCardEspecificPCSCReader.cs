@@ -147,7 +147,7 @@ namespace CardLibrary.Readers
         /// </summary>
         /// <param name="reader"></param>
         /// <returns></returns>
-        public CardLibrary.Cards.CardInfo ReadInfo(string reader)
+        public CardLibrary.CardInfo ReadInfo(string reader)
         {
             return this.FindCard(reader);
         }

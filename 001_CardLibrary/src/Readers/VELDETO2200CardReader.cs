@@ -187,7 +187,7 @@ namespace CardLibrary.Readers
             VELDETO2200CardInfo inf = new VELDETO2200CardInfo();
             // Mifare_SN is a shared 10-byte field. The serial from CasCLGetSN is also used by
             // every later CasMifareAuth call, so FindCard must run before any read or write.
-            result = VELDETO2200.CasCLGetSN(CardHandle, Mifare_SN, 10, ref Mifare_Len);
+            result = VELDETO2200.CasCLGetSN(CardHandle, Mifare_SN, 10, out Mifare_Len);
             if (result != ERRORS.SCARD_S_SUCCESS)
             {
                 throw new Exception("CasCLGetSN ERROR: " + ERRORS.returnErrorStr(result));
