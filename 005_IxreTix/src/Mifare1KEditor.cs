@@ -77,6 +77,8 @@ namespace IxreTix
                             {
                                 leerSector(this.sci, i, keyA);
                             }
+                            // The selected sector is shown again from what was just read.
+                            selectorSector_ValueChanged(this, EventArgs.Empty);
                         }
                         else
                             MessageBox.Show(localization.strings.TarjetaNoEncontrada);
@@ -102,8 +104,8 @@ namespace IxreTix
         void leerSector(CardInfo info, byte sector, byte[] key)
         {
             // The general read key is tried first. If that read throws, the key remembered for
-            // this sector is tried, and with no such key the sector is marked failed. A null
-            // result is also stored as failed.
+            // this sector is tried, and with no such key, or when it fails too, the sector is
+            // marked failed. A null result is also stored as failed.
             try
             {
                 byte[] r = spcr.ReadSector(sci, sector, key);
@@ -118,10 +120,10 @@ namespace IxreTix
                 byte[] key_of_the_sector = mifare1KData.GetSectorPassword(sector);
                 if (key_of_the_sector != null)
                 {
-                    byte[] r = spcr.ReadSector(sci, sector, key_of_the_sector);
-
                     try
                     {
+                        byte[] r = spcr.ReadSector(sci, sector, key_of_the_sector);
+
                         if (r != null)
                             mifare1KData.SetData(dataSector.EstadoSector.Leido, sector, r);
                         else
