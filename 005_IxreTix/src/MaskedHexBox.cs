@@ -14,6 +14,21 @@ namespace IxreTix
             this.MaxLength = 17;
         }
 
+        /// <summary>
+        /// The bytes the text holds, two hex digits each; spaces don't count.
+        /// </summary>
+        internal byte[] Bytes
+        {
+            get
+            {
+                string s = this.Text.Replace(" ", string.Empty);
+                byte[] bytes = new byte[s.Length / 2];
+                for (int i = 0; i < bytes.Length; i++)
+                    bytes[i] = System.Convert.ToByte(s.Substring(2 * i, 2), 16);
+                return bytes;
+            }
+        }
+
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
             e.Handled = !(System.Uri.IsHexDigit(e.KeyChar) || e.KeyChar == ' ' || char.IsControl(e.KeyChar));

@@ -17,14 +17,7 @@ namespace IxreTix.cardData
         /// </summary>
         public byte[] Datos
         {
-            get
-            {
-                string s = this.Text.Replace(" ", string.Empty);
-                byte[] datos = new byte[s.Length / 2];
-                for (int i = 0; i < datos.Length; i++)
-                    datos[i] = Convert.ToByte(s.Substring(2 * i, 2), 16);
-                return datos;
-            }
+            get { return this.Bytes; }
             set
             {
                 this.Text = value == null ? string.Empty : BitConverter.ToString(value).Replace("-", " ");

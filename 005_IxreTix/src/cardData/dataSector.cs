@@ -73,16 +73,7 @@ namespace IxreTix.cardData
         /// </summary>
         public byte[] Password
         {
-            get
-            {
-                string s = clave.Text.Replace(" ", string.Empty);
-                if (s.Length != 12)
-                    return null;
-                byte[] b = new byte[6];
-                for (int i = 0; i < 6; i++)
-                    b[i] = Convert.ToByte(s.Substring(2 * i, 2), 16);
-                return b;
-            }
+            get { return clave.Text.Replace(" ", string.Empty).Length == 12 ? clave.Bytes : null; }
         }
 
         protected override void OnClick(EventArgs e)
