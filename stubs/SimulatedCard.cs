@@ -57,12 +57,17 @@ namespace Stubs
         }
 
         /// <summary>
-        /// Writes 16 bytes from data at offset; block 0 is read-only. Writing a trailer changes the
-        /// sector's keys.
+        /// Writes 16 bytes from data at offset; block 0 is read-only, and so is a data block whose
+        /// access bits C1 C2 C3 in the trailer are not 0 0 0 (the one access condition simulated).
+        /// Writing a trailer changes the sector's keys.
         /// </summary>
         public bool Write(int block, byte[] data, int offset)
         {
             if (block <= 0 || block >= 64 || block / 4 != sectorAutenticado || data == null || data.Length < offset + 16)
+                return false;
+            byte[] trailer = bloques[block / 4 * 4 + 3];
+            int b = block % 4;
+            if (b != 3 && ((trailer[7] >> (4 + b) | trailer[8] >> b | trailer[8] >> (4 + b)) & 1) != 0)
                 return false;
             Array.Copy(data, offset, bloques[block], 0, 16);
             return true;

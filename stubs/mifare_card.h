@@ -46,10 +46,16 @@ static int card_read(int block, unsigned char *out)
     return 1;
 }
 
-/* Block 0 is read-only; writing a trailer changes the sector's keys. */
+/* Block 0 is read-only, and so is a data block whose access bits C1 C2 C3 in the trailer are not
+   0 0 0 (the one access condition simulated); writing a trailer changes the sector's keys. */
 static int card_write(int block, const unsigned char *in)
 {
+    const unsigned char *trailer;
+    int b = block % 4;
     if (block <= 0 || block >= 64 || block / 4 != card_sector_auth)
+        return 0;
+    trailer = card_blocks[block / 4 * 4 + 3];
+    if (b != 3 && ((trailer[7] >> (4 + b) | trailer[8] >> b | trailer[8] >> (4 + b)) & 1))
         return 0;
     memcpy(card_blocks[block], in, 16);
     return 1;

@@ -64,6 +64,60 @@ namespace Tests
         }
 
         /// <summary>
+        /// A trailer whose access bits make block 0 read-only (EF 07 81) stops the sector write
+        /// with an error, even though blocks 1 and 2 could be written; the trailer is put back.
+        /// </summary>
+        [Theory]
+        [InlineData(Mifare1KReader.ReaderInterface.Evolis)]
+        [InlineData(Mifare1KReader.ReaderInterface.VELDETO6600)]
+        [InlineData(Mifare1KReader.ReaderInterface.VELDETO2200)]
+        [InlineData(Mifare1KReader.ReaderInterface.SCardspecificPCSC)]
+        [InlineData(Mifare1KReader.ReaderInterface.EWTJ680)]
+        [InlineData(Mifare1KReader.ReaderInterface.GenericPCSC)]
+        public void UnBloqueDeSoloLecturaHaceFallarLaEscrituraDelSector(Mifare1KReader.ReaderInterface ri)
+        {
+            byte sector = (byte)(1 + (int)ri);
+            byte[] trailer = { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0x07, 0x80, 0x69, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
+            byte[] bloque0SoloLectura = (byte[])trailer.Clone();
+            bloque0SoloLectura[6] = 0xEF;
+            bloque0SoloLectura[8] = 0x81;
+            CardInfo info;
+            Mifare1KReader reader = Abrir(ri, out info);
+            try
+            {
+                reader.WriteBlock(info, sector, 3, ClaveGeneral, bloque0SoloLectura);
+                Assert.ThrowsAny<Exception>(() => reader.WriteSector(info, sector, ClaveGeneral, new byte[48]));
+            }
+            finally
+            {
+                reader.WriteBlock(info, sector, 3, ClaveGeneral, trailer);
+                reader.Close();
+            }
+        }
+
+        /// <summary>
+        /// A key that the PC/SC reader does not load (five bytes, not six) is an error for a read
+        /// and a write, not zeros read or nothing written.
+        /// </summary>
+        [Fact]
+        public void UnaClaveQueElLectorPCSCNoCargaFalla()
+        {
+            byte sector = 1 + (int)Mifare1KReader.ReaderInterface.GenericPCSC;
+            byte[] claveCorta = { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
+            CardInfo info;
+            Mifare1KReader reader = Abrir(Mifare1KReader.ReaderInterface.GenericPCSC, out info);
+            try
+            {
+                Assert.Contains("PCSCMifareLoadKeys", Assert.ThrowsAny<Exception>(() => reader.ReadSector(info, sector, claveCorta)).Message);
+                Assert.Contains("PCSCMifareLoadKeys", Assert.ThrowsAny<Exception>(() => reader.WriteBlock(info, sector, 1, claveCorta, new byte[16])).Message);
+            }
+            finally
+            {
+                reader.Close();
+            }
+        }
+
+        /// <summary>
         /// Sector 0 is read and written as blocks 1 and 2 only; block 0 keeps the card's UID.
         /// </summary>
         [Theory]

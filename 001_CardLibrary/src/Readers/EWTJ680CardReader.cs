@@ -268,18 +268,22 @@ namespace CardLibrary.Readers
                     throw new Exception(Localization.Strings.Longitud48);
                 }
 
-                for (int i = 0; i < 3; i++)
+                // A sector below 32 takes the first 48 bytes, in blocks sector * 4 to sector * 4 + 2;
+                // a large sector of a 4K card (32 and above, 16 blocks from block
+                // 128 + (sector - 32) * 16) takes every block the data holds.
+                int firstBlock = sector < 32 ? sector * 4 : 128 + (sector - 32) * 16;
+                for (int i = 0; i < (sector < 32 ? 3 : data.Length / 16); i++)
                 {
                     byte[] temp = new byte[16];
                     byte keyType = 0;
 
                     Array.Copy(data, i * 16, temp, 0, 16);
 
-                    int ret = EWTJ_680LibraryClass.E680_block_write((byte)(sector * 4 + i), keyType, sector, temp);
+                    int ret = EWTJ_680LibraryClass.E680_block_write((byte)(firstBlock + i), keyType, sector, temp);
                     if (ret != 1)
                     {
                         keyType = 3;
-                        ret = EWTJ_680LibraryClass.E680_block_write((byte)(sector * 4 + i), keyType, sector, temp);
+                        ret = EWTJ_680LibraryClass.E680_block_write((byte)(firstBlock + i), keyType, sector, temp);
                         if (ret != 1)
                         {
                             throw new Exception(string.Format("EWTJ680 API: Cannot write sector {0}. Please verify security settings", Convert.ToInt32(sector)));

@@ -136,17 +136,17 @@ namespace CardLibrary.Readers
 
         public void Close()
         {
-            // The channel is disconnected and the context released only after FindCard has
-            // obtained a card handle.
+            // The channel is disconnected only after FindCard has obtained a card handle; the
+            // context from Open is released in any case.
             if (CardHandle != IntPtr.Zero)
             {
                 scard.DisconnectUnpower();
-                
-                uIntResult = SCARD.ReleaseContext(hContext);
-                if (uIntResult != ERRORS.SCARD_S_SUCCESS)
-                {
-                    throw new Exception("PC/SC ERROR: " + SpringCardPCSC.ERRORS.returnErrorStr(uIntResult));
-                }
+            }
+
+            uIntResult = SCARD.ReleaseContext(hContext);
+            if (uIntResult != ERRORS.SCARD_S_SUCCESS)
+            {
+                throw new Exception("PC/SC ERROR: " + SpringCardPCSC.ERRORS.returnErrorStr(uIntResult));
             }
 
             // StopMonitor uses the static SCARD.DefaultReader, which is set only by StartMonitor,
@@ -166,11 +166,14 @@ namespace CardLibrary.Readers
         }
 
         /// <summary>
-        /// Each call replaces scard with a new shared T=0/T=1 channel, and every later read and
-        /// write goes through that channel. Returns null if the channel did not connect.
+        /// Each call disconnects the previous channel and replaces scard with a new shared T=0/T=1
+        /// channel, and every later read and write goes through that channel. Returns null if the
+        /// channel did not connect.
         /// </summary>
         private GenericPCSCardInfo FindCard(string reader)
         {
+            if (scard != null && scard.Connected)
+                scard.DisconnectUnpower();
             scard = new SCardChannel(reader);
             scard.ProtocolAsString = "T=0|T=1";
             scard.ShareModeAsString = "SHARED";
@@ -197,8 +200,7 @@ namespace CardLibrary.Readers
 
         /// <summary>
         /// For sector 0 this returns 32 bytes from blocks 1 and 2. For other sectors it returns 48
-        /// bytes from blocks 0 to 2, and block 3 is never read. If the key does not load, 48 zero
-        /// bytes come back without an exception.
+        /// bytes from blocks 0 to 2, and block 3 is never read. A key that does not load throws.
         /// </summary>
         public byte[] ReadSector(GenericPCSCardInfo info, byte sector, byte[] key)
         {
@@ -262,6 +264,10 @@ namespace CardLibrary.Readers
                             return data2;
                         }
                     }
+                }
+                else
+                {
+                    throw new Exception("PCSCMifareLoadKeys ERROR: " + loadKeysResult);
                 }
             }
 
@@ -345,8 +351,7 @@ namespace CardLibrary.Readers
 
         /// <summary>
         /// Writes one 16-byte block. The address is sector * 4 + block, so sector 2, block 1 is
-        /// block 9. If LoadKeys does not report Success, nothing is written and no exception is
-        /// raised.
+        /// block 9. If LoadKeys does not report Success, nothing is written and this throws.
         /// </summary>
         private void WriteMifare(GenericPCSCardInfo info, byte sector, byte block, byte[] key, byte[] data)
         {
@@ -372,13 +377,18 @@ namespace CardLibrary.Readers
                         }
                     }
                 }
+                else
+                {
+                    throw new Exception("PCSCMifareLoadKeys ERROR: " + loadKeysResult);
+                }
             }
         }
 
         /// <summary>
-        /// A null data array is ignored. Sectors other than 0 accept 48 or 240 bytes, but only the
-        /// first 48 are written, to blocks 0 to 2. Sector 0 needs at least 32 bytes and writes only
-        /// blocks 1 and 2.
+        /// A null data array is ignored. Sectors other than 0 accept 48 or 240 bytes; a sector below
+        /// 32 takes the first 48 in blocks 0 to 2, and a large sector of a 4K card (32 and above,
+        /// 16 blocks from block 128 + (sector - 32) * 16) takes all of them in its data blocks.
+        /// Sector 0 needs at least 32 bytes and writes only blocks 1 and 2.
         /// </summary>
         private void WriteMifare(GenericPCSCardInfo info, byte sector, byte[] key, byte[] data)
         {
@@ -392,10 +402,11 @@ namespace CardLibrary.Readers
             if (scard.Connected)
             {
                 string result = LoadKeys(key);
-                
+                int firstBlock = sector < 32 ? sector * 4 : 128 + (sector - 32) * 16;
+
                 if (result == "Success")
                 {
-                    result = GeneralAuthenticate((byte)(sector * 4));
+                    result = GeneralAuthenticate((byte)firstBlock);
                     if (result == "Success")
                     {
                         if (sector != 0)
@@ -404,29 +415,33 @@ namespace CardLibrary.Readers
                             {
                                 throw new Exception(Localization.Strings.Longitud48);
                             }
-                            // All three blocks reuse the same 16-byte temp buffer, which is
-                            // refilled before each UpdateBinary.
-                            for (int i = 0; i < 3; i++)
+                            // All blocks reuse the same 16-byte temp buffer, which is refilled
+                            // before each UpdateBinary; the first block that fails stops the write.
+                            for (int i = 0; i < (sector < 32 ? 3 : data.Length / 16); i++)
                             {
                                 switch (i)
                                 {
                                     case 0:
                                         Array.Copy(data, 0, temp, 0, 16);
-                                        result = UpdateBinary((byte)(sector * 4 + i), (byte)temp.Length, temp);
+                                        result = UpdateBinary((byte)(firstBlock + i), (byte)temp.Length, temp);
                                         break;
                                     case 1:
                                         Array.Copy(data, 16, temp, 0, 16);
-                                        result = UpdateBinary((byte)(sector * 4 + i), (byte)temp.Length, temp);
+                                        result = UpdateBinary((byte)(firstBlock + i), (byte)temp.Length, temp);
                                         break;
                                     case 2:
                                         Array.Copy(data, 32, temp, 0, 16);
-                                        result = UpdateBinary((byte)(sector * 4 + i), (byte)temp.Length, temp);
+                                        result = UpdateBinary((byte)(firstBlock + i), (byte)temp.Length, temp);
+                                        break;
+                                    default:
+                                        Array.Copy(data, i * 16, temp, 0, 16);
+                                        result = UpdateBinary((byte)(firstBlock + i), (byte)temp.Length, temp);
                                         break;
                                 }
-                            }
-                            if (result != "Success")
-                            {
-                                throw new Exception("CasMifareWriteBlock ERROR: " + result);
+                                if (result != "Success")
+                                {
+                                    throw new Exception("CasMifareWriteBlock ERROR: " + result);
+                                }
                             }
                         }
                         else
@@ -459,6 +474,10 @@ namespace CardLibrary.Readers
                             }                            
                         }
                     }
+                }
+                else
+                {
+                    throw new Exception("PCSCMifareLoadKeys ERROR: " + result);
                 }
             }
         }

@@ -123,19 +123,19 @@ namespace CardLibrary.Readers
         /// </summary>
         public void Close()
         {
-            // The context is released only when a card handle was taken, so calling Close before
-            // ReadInfo leaves the context from Open unreleased.
+            // The card is disconnected only when a card handle was taken; the context from Open is
+            // released in any case.
             if (this.CardHandle != IntPtr.Zero)
             {
                 // Disconnects and powers the card down before the context is released, so the
                 // channel never outlives its context.
                 scard.DisconnectUnpower();
+            }
 
-                uIntResult = SCARD.ReleaseContext(hContext);
-                if (uIntResult != ERRORS.SCARD_S_SUCCESS)
-                {
-                    throw (new Exception("PC/SC ERROR: " + ERRORS.returnErrorStr(uIntResult)));
-                }
+            uIntResult = SCARD.ReleaseContext(hContext);
+            if (uIntResult != ERRORS.SCARD_S_SUCCESS)
+            {
+                throw (new Exception("PC/SC ERROR: " + ERRORS.returnErrorStr(uIntResult)));
             }
             return;
         }
@@ -154,11 +154,14 @@ namespace CardLibrary.Readers
 
 
         /// <summary>
-        /// Connects in shared mode with T=0 or T=1 and sends the get-data APDU FF CA 00 00 00 to
-        /// read the card serial number; returns null when the channel did not connect.
+        /// Disconnects the previous channel, connects in shared mode with T=0 or T=1 and sends the
+        /// get-data APDU FF CA 00 00 00 to read the card serial number; returns null when the
+        /// channel did not connect.
         /// </summary>
         private SpringCardspecificPCSCInfo FindCard(string reader)
         {
+            if (scard != null && scard.Connected)
+                scard.DisconnectUnpower();
             scard = new SCardChannel(reader);
             scard.ProtocolAsString = "T=0|T=1";
             scard.ShareModeAsString = "SHARED";
@@ -487,7 +490,7 @@ namespace CardLibrary.Readers
         private void WriteMifare(SpringCardspecificPCSCInfo info, byte sector, byte[] key, byte[] data)
         {
             // SCARD_PROTOCOL_SYNC is 16, so this is one block-sized buffer reused for each of the
-            // three writes.
+            // block writes.
             byte[] baWBufBlock = new byte[SpringCardEspecificPCSCReader.SCARD_PROTOCOL_SYNC];
             // Null data is ignored without writing or throwing.
             if (data == null)
@@ -500,30 +503,36 @@ namespace CardLibrary.Readers
                 //扇区
                 if (sector != 0)
                 {
-                    // A 240-byte array is accepted, but only its first 48 bytes are written, into
-                    // blocks 0 to 2.
+                    // A sector below 32 takes the first 48 bytes, into blocks 0 to 2. A 240-byte
+                    // array fills the 15 data blocks of a large sector of a 4K card (32 and above,
+                    // 16 blocks from block 128 + (sector - 32) * 16).
                     if (data.Length != 48 && data.Length != 240)
                     {
                         throw new Exception(Strings.Longitud48);
                     }
+                    int firstBlock = sector < 32 ? sector * 4 : 128 + (sector - 32) * 16;
 
                     // Blocks are written in order and the loop stops at the first failure, so
                     // earlier blocks of the sector may already be changed.
-                    for (int j = 0; j < 3; j++)
+                    for (int j = 0; j < (sector < 32 ? 3 : data.Length / 16); j++)
                     {
                         switch (j)
                         {
                             case 0:
                                 Array.Copy(data, 0, baWBufBlock, 0, 16);
-                                result = MifareClassicWrite((byte)((sector * 4) + j), key, (byte)baWBufBlock.Length, baWBufBlock);
+                                result = MifareClassicWrite((byte)(firstBlock + j), key, (byte)baWBufBlock.Length, baWBufBlock);
                                 break;
                             case 1:
                                 Array.Copy(data, 16, baWBufBlock, 0, 16);
-                                result = MifareClassicWrite((byte)((sector * 4) + j), key, (byte)baWBufBlock.Length, baWBufBlock);
+                                result = MifareClassicWrite((byte)(firstBlock + j), key, (byte)baWBufBlock.Length, baWBufBlock);
                                 break;
                             case 2:
                                 Array.Copy(data, 32, baWBufBlock, 0, 16);
-                                result = MifareClassicWrite((byte)((sector * 4) + j), key, (byte)baWBufBlock.Length, baWBufBlock);
+                                result = MifareClassicWrite((byte)(firstBlock + j), key, (byte)baWBufBlock.Length, baWBufBlock);
+                                break;
+                            default:
+                                Array.Copy(data, j * 16, baWBufBlock, 0, 16);
+                                result = MifareClassicWrite((byte)(firstBlock + j), key, (byte)baWBufBlock.Length, baWBufBlock);
                                 break;
                         }
                         if (result != "Success")

@@ -92,7 +92,9 @@ namespace CardLibrary.Readers
         private byte[] ReadMifare(SpringCardInfo info, byte sector, byte[] key)
         {
             short ret;
-            byte[] data = new byte[48];
+            // A sector below 32 holds three data blocks (48 bytes); a large sector of a 4K card
+            // (32 and above) holds fifteen (240 bytes).
+            byte[] data = new byte[sector < 32 ? 48 : 240];
 
             // A null first argument is passed through to the library; -1 means no card and -4
             // means wrong key, as mapped below.
@@ -128,13 +130,15 @@ namespace CardLibrary.Readers
         {
             short ret;
             byte[] aux = new byte[16];
-            byte[] data = new byte[64];
+            // A sector below 32 has four blocks from sector * 4; a large sector of a 4K card (32
+            // and above) has sixteen from 128 + (sector - 32) * 16.
+            byte[] data = new byte[sector < 32 ? 64 : 256];
             byte block;
-            // Reads the four blocks one by one, including the trailer; the first failing block
-            // aborts the whole read with its error.
-            for (int i = 0; i < 4; i++)
+            // Reads the blocks one by one, including the trailer; the first failing block aborts
+            // the whole read with its error.
+            for (int i = 0; i < data.Length / 16; i++)
             {
-                block = (byte)(sector * 4 + i);
+                block = (byte)(sector < 32 ? sector * 4 + i : 128 + (sector - 32) * 16 + i);
                 ret = SPROX.MifStReadBlock(null, block, aux, key);
                 if (ret == -1)
                 {
@@ -163,6 +167,9 @@ namespace CardLibrary.Readers
                         break;
                     case 3:
                         Array.Copy(aux, 0, data, 48, 16);
+                        break;
+                    default:
+                        Array.Copy(aux, 0, data, i * 16, 16);
                         break;
                 }
             }
@@ -395,10 +402,9 @@ namespace CardLibrary.Readers
                     Lookup14443B(sInfo);
                 }
             }
-            else if (ret == -1) // Card timeout
+            else // Card timeout or any other error
             {
-                // A timeout gives null; any other non-zero error still returns an empty
-                // SpringCardInfo object.
+                // No card info is given when Find fails.
                 return null;
             }
 

@@ -157,6 +157,8 @@ namespace CardLibrary.Readers
         private VELDETO2200CardInfo FindCard()
         {
             CurrentProtocol = 0;
+            if (CardHandle != 0)
+                VELDETO2200.CasDisconnect(CardHandle, 0);
             CardHandle = 0;
             result = VELDETO2200.CasConnectA(hContext, "CASTLES EZ710BU_CL 0", SCARD_SHARE_SHARED, (uint)(SCARD_PROTOCOL_T0 | SCARD_PROTOCOL_T1), ref CardHandle, ref CurrentProtocol);
 
@@ -193,9 +195,9 @@ namespace CardLibrary.Readers
                 throw new Exception("CasCLGetSN ERROR: " + ERRORS.returnErrorStr(result));
             }
 
-            // inf.ID refers to the same array as Mifare_SN, so a later FindCard overwrites the ID
-            // held by this returned info. Only the first IDLen bytes are meaningful.
-            inf.ID = Mifare_SN;
+            // inf.ID is a copy of Mifare_SN, so a later FindCard leaves the ID held by this
+            // returned info as it is. Only the first IDLen bytes are meaningful.
+            inf.ID = (byte[])Mifare_SN.Clone();
             inf.IDLen = (byte)Mifare_Len;
             return inf;
         }
@@ -340,8 +342,10 @@ namespace CardLibrary.Readers
 
         /// <summary>
         /// A null data argument returns without doing anything, not even authenticating. For
-        /// sectors other than 0, data must be 48 or 240 bytes long. Only the first 48 bytes are
-        /// written, to blocks sector*4 through sector*4+2, and the trailer is never touched.
+        /// sectors other than 0, data must be 48 or 240 bytes long. A sector below 32 takes the
+        /// first 48 bytes, in blocks sector*4 through sector*4+2; a large sector of a 4K card (32
+        /// and above, 16 blocks from block 128 + (sector - 32) * 16) takes all of them in its data
+        /// blocks. The trailer is never touched, and the first block that fails stops the write.
         /// </summary>
         private void WriteMifare(VELDETO2200CardInfo info, byte sector, byte[] key, byte[] data)
         {
@@ -350,7 +354,8 @@ namespace CardLibrary.Readers
                 return;
             }
 
-            result = VELDETO2200.CasMifareAuth(CardHandle, KeyTypeA, (byte)(sector * 4), key, Mifare_SN);
+            int firstBlock = sector < 32 ? sector * 4 : 128 + (sector - 32) * 16;
+            result = VELDETO2200.CasMifareAuth(CardHandle, KeyTypeA, (byte)firstBlock, key, Mifare_SN);
             if (result != ERRORS.SCARD_S_SUCCESS)
             {
                 throw new Exception("CasMifareAuth ERROR: " + ERRORS.returnErrorStr(result));
@@ -361,7 +366,7 @@ namespace CardLibrary.Readers
                 if (data.Length != 48 && data.Length != 240)
                     throw new Exception(Strings.Longitud48);
 
-                for (int i = 0; i < 3; i++)
+                for (int i = 0; i < (sector < 32 ? 3 : data.Length / SCARD_PROTOCOL_SYNC); i++)
                 {
                     switch (i)
                     {
@@ -369,25 +374,28 @@ namespace CardLibrary.Readers
                             Array.Copy(data, 0, baRBufBlock, 0, SCARD_PROTOCOL_SYNC);
                             // Writes go through the shared baRBufBlock, so a concurrent read on
                             // the same instance would corrupt them.
-                            result = VELDETO2200.CasMifareWriteBlock(CardHandle, (byte)(sector * 4 + i), baRBufBlock);
+                            result = VELDETO2200.CasMifareWriteBlock(CardHandle, (byte)(firstBlock + i), baRBufBlock);
                             break;
                         case 1: // 2nd 16 bytes
                             Array.Copy(data, SCARD_PROTOCOL_SYNC, baRBufBlock, 0, SCARD_PROTOCOL_SYNC);
-                            result = VELDETO2200.CasMifareWriteBlock(CardHandle, (byte)(sector * 4 + i), baRBufBlock);
+                            result = VELDETO2200.CasMifareWriteBlock(CardHandle, (byte)(firstBlock + i), baRBufBlock);
                             break;
                         case 2: // 3rd 16 bytes
                             Array.Copy(data, MAXIMUM_ATTR_STRING_LENGTH, baRBufBlock, 0, SCARD_PROTOCOL_SYNC);
-                            result = VELDETO2200.CasMifareWriteBlock(CardHandle, (byte)(sector * 4 + i), baRBufBlock);
+                            result = VELDETO2200.CasMifareWriteBlock(CardHandle, (byte)(firstBlock + i), baRBufBlock);
+                            break;
+                        default:
+                            Array.Copy(data, i * SCARD_PROTOCOL_SYNC, baRBufBlock, 0, SCARD_PROTOCOL_SYNC);
+                            result = VELDETO2200.CasMifareWriteBlock(CardHandle, (byte)(firstBlock + i), baRBufBlock);
                             break;
                     }
+                    // Each block is checked before the next is written; earlier blocks may
+                    // already be written when this throws.
+                    if (result != ERRORS.SCARD_S_SUCCESS)
+                    {
+                        throw new Exception("CasMifareWriteBlock ERROR: " + ERRORS.returnErrorStr(result));
+                    }
                 }
-                // result is checked only after the loop. A failed write of the first or second
-                // block is hidden if a later block succeeds, and earlier blocks may already be
-                // written when this throws.
-                if (result != ERRORS.SCARD_S_SUCCESS)
-                {
-                    throw new Exception("CasMifareWriteBlock ERROR: " + ERRORS.returnErrorStr(result));
-                }                
             }
             else
             {

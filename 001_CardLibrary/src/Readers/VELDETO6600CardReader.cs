@@ -62,9 +62,12 @@ namespace CardLibrary.Readers
             // serial length actually returned.
             size[0] = 8;
             byte[] id = new byte[8];
-            CV6600Library.VELDETO6600.MF_HLRequest(0, (byte)0, size, id);
-            // Only the first size[0] bytes are kept, so ID and IDLen always agree. The request's
-            // return code is not checked.
+            // With no card, or any other failed request, there is no card info to give.
+            if (CV6600Library.VELDETO6600.MF_HLRequest(0, (byte)0, size, id) != 0)
+            {
+                return null;
+            }
+            // Only the first size[0] bytes are kept, so ID and IDLen always agree.
             byte[] actual = new byte[size[0]];
             Array.Copy(id, actual, actual.Length);
             lCard.ID = actual;
@@ -199,13 +202,14 @@ namespace CardLibrary.Readers
 
             if (sector != 0)
             {
-                // Accepts 48 bytes (three blocks); 240 also passes this check, but only three
-                // blocks starting at sector * 4 are requested.
+                // Accepts 48 bytes (three blocks) or 240. A sector below 32 takes three blocks from
+                // sector * 4; a large sector of a 4K card (32 and above, 16 blocks from block
+                // 128 + (sector - 32) * 16) takes every block the data holds.
                 if (data.Length != 48 && data.Length != 240)
                 {
                     throw new Exception(Strings.Longitud48);
                 }
-                ret = CV6600Library.VELDETO6600.MF_HLWrite(0, 0, (byte)(sector * 4), 3, serial, data);
+                ret = CV6600Library.VELDETO6600.MF_HLWrite(0, 0, (byte)(sector < 32 ? sector * 4 : 128 + (sector - 32) * 16), (byte)(sector < 32 ? 3 : data.Length / 16), serial, data);
             }
             else
             {
