@@ -4,13 +4,14 @@ using System.Linq;
 using CardLibrary;
 using CardLibrary.GenericReaders;
 using CardLibrary.Readers;
+using CV2200Library;
 using SpringCardPCSC;
 using Xunit;
 
 namespace Tests
 {
     /// <summary>
-    /// CardLibrary's calls that the editor does not make.
+    /// The libraries' calls that the editor does not make.
     /// </summary>
     public class LectoresTests
     {
@@ -44,6 +45,16 @@ namespace Tests
             otra.Insert(0, insertado);
             otra.AddRange(new[] { deUnaColeccion });
             Assert.Equal(new[] { "VELDETO2200 CL 3", "VELDETO2200 2", "VELDETO2200 4" }, otra.Select(d => d.DisplayName));
+        }
+
+        [Fact]
+        public void UnaMultistringDaSusNombres()
+        {
+            string grupos = "SCard$DefaultReaders\0Lectores\0\0";
+            int cuantos = 4;
+            string[] nombres = (string[])new VELDETO2200().ParseMultistring(ref grupos, ref cuantos);
+            Assert.Equal(2, cuantos);
+            Assert.Equal(new[] { "SCard$DefaultReaders", "Lectores", null, null }, nombres);
         }
 
         [Fact]

@@ -69,17 +69,17 @@ namespace CV2200Library
 // Administration Routines
 
 		[DllImport("casmcard.dll")]
-		public static extern uint CasListReaderGroupsA(uint hContext, string mszGroups,
+		public static extern uint CasListReaderGroupsA(uint hContext, ref byte mszGroups,
 							    ref uint pcchGroups);
 
 		/// <summary>
-		/// mszReaders is marshalled as a string, and strings are immutable in .NET. Native writes
-		/// into it are not a supported way to get data back, so the byte-buffer form used by
-		/// CasListCardsA3 is the pattern to follow when output is needed.
+		/// mszReaders is passed as ref byte, the byte-buffer form of CasListCardsA3: native code
+		/// writes the reader names into a caller-owned byte array of at least pcchReaders bytes,
+		/// starting at the element passed.
 		/// </summary>
 		[DllImport("casmcard.dll")]
 		public static extern uint CasListReadersA(uint SCARDCONTEXT, string mszGroups,
-					string mszReaders,
+					ref byte mszReaders,
 					ref uint pcchReaders);
 
 		[DllImport("casmcard.dll")]
@@ -118,7 +118,7 @@ namespace CV2200Library
 		[DllImport("casmcard.dll")]
 		public static extern uint CasGetCardTypeProviderNameA(uint hContext,
 				string szCardName, uint dwProviderId,
-			    string szProvider, ref uint pcchProvider);
+			    ref byte szProvider, ref uint pcchProvider);
 
 		[DllImport("casmcard.dll")]
 		public static extern uint CasIntroduceReaderGroupA(uint hContext, string szGroupName);
@@ -146,7 +146,7 @@ namespace CV2200Library
 						    ref Guid pguidPrimaryProvider,
 						    ref Guid pguidInterfaces,
 						    uint dwInterfaceCount,
-							string pbAtr, string pbAtrMask, uint cbAtrLen);
+							ref byte pbAtr, ref byte pbAtrMask, uint cbAtrLen);
 
 		[DllImport("casmcard.dll")]
 		public static extern uint CasSetCardTypeProviderNameA(uint hContext,
@@ -164,7 +164,7 @@ namespace CV2200Library
 
 
 		[DllImport("casmcard.dll")]
-		public static extern uint CasStatusA(uint hCard, string mszReaderNames,
+		public static extern uint CasStatusA(uint hCard, ref byte mszReaderNames,
 					ref uint pcchReaderLen, ref uint pdwState,
 					ref uint pdwProtocol, ref byte pbAtr,
 							  ref uint pcbAtrLen);
@@ -486,12 +486,12 @@ namespace CV2200Library
 		//------------- General -------------//
 
 		[DllImport("kernel32.dll", EntryPoint="FormatMessageA")]
-		public static extern long FormatMessageA(long dwFlags,
-								 long lpSources,
-								 long dwMessageId,
-								 long dwLanguageId,
-								 string lpBuffer, long nSize,
-								 long Arguments);
+		public static extern uint FormatMessageA(uint dwFlags,
+								 IntPtr lpSources,
+								 uint dwMessageId,
+								 uint dwLanguageId,
+								 ref byte lpBuffer, uint nSize,
+								 IntPtr Arguments);
 
 		/// <summary>
 		/// Splits a reader-group multistring into an array sized by the incoming intReaderCount,
@@ -505,10 +505,10 @@ namespace CV2200Library
 			n = "";
 			mszGroups1 = strMultistring;
 			intReaderCount=0;
-			// The loop below only runs while lastBytePos is greater than 1, and it starts at 1 and
-			// is set back to 1 inside the loop. As written, the body never runs, so the method
-			// returns an array of nulls and leaves intReaderCount at 0.
-			int lastBytePos = 1;
+			// lastBytePos is the 1-based position of the first zero byte, 0 when there is none. The
+			// loop runs while a name stands before it, and stops at the empty name that ends the
+			// multistring.
+			int lastBytePos = mszGroups1.IndexOf('\0') + 1;
 
 			while (lastBytePos > 1 )
 			{
@@ -524,7 +524,7 @@ namespace CV2200Library
 				mszGroups1 = mszGroups1.Substring(mszGroups1.Length - (mszGroups1.Length - (lastBytePos +1) + 1));
 
 				//get the first byte position from the multistring
-				lastBytePos = 1;
+				lastBytePos = mszGroups1.IndexOf('\0') + 1;
 
 				//increase the count of retrieve readers
 				intReaderCount = intReaderCount +1;
