@@ -115,7 +115,7 @@ namespace CV6600Library
 		public static extern int SetExtPort(int DeviceAddress, byte Ports);		// Enable/disable output27/28 port
 
 		[DllImport("CVAPIV01.dll", CharSet = CharSet.Unicode)]
-		public static extern int GetPort(int DeviceAddress, byte status);
+		public static extern int GetPort(int DeviceAddress, [Out] byte[] status);
 
 		[DllImport("CVAPIV01.dll", CharSet = CharSet.Unicode)]
 		public static extern int ActiveLED(int DeviceAddress, byte NumLED, byte ontime, byte cycle);
@@ -143,51 +143,51 @@ namespace CV6600Library
 		public static extern int ReaderC_EXT(int DeviceAddress, byte iTime);
 
         /// <summary>
-        /// The parameters here are single bytes passed by value, so no data the driver writes to
-        /// them returns to the caller.
+        /// The answer to request, the serial and the collision data are caller-owned arrays that
+        /// the driver fills; the serial to select is an array too.
         /// </summary>
         [DllImport("CVAPIV01.dll", CharSet = CharSet.Unicode)]
-		public static extern int MF_Request(int DeviceAddress, byte mode, byte ATQ);
+		public static extern int MF_Request(int DeviceAddress, byte mode, [Out] byte[] ATQ);
 
         [DllImport("CVAPIV01.dll", CharSet = CharSet.Unicode)]
-		public static extern int MF_Anticoll(int DeviceAddress, byte UID, byte Collision);
+		public static extern int MF_Anticoll(int DeviceAddress, [Out] byte[] UID, [Out] byte[] Collision);
 
         [DllImport("CVAPIV01.dll", CharSet = CharSet.Unicode)]
-		public static extern int MF_Anticoll2(int DeviceAddress, byte UID, byte Collision);
+		public static extern int MF_Anticoll2(int DeviceAddress, [Out] byte[] UID, [Out] byte[] Collision);
 
         [DllImport("CVAPIV01.dll", CharSet = CharSet.Unicode)]
-		public static extern int MF_Anticoll3(int DeviceAddress, byte UID, byte Collision);
+		public static extern int MF_Anticoll3(int DeviceAddress, [Out] byte[] UID, [Out] byte[] Collision);
 
         [DllImport("CVAPIV01.dll", CharSet = CharSet.Unicode)]
-		public static extern int MF_Select(int DeviceAddress, byte UID);
+		public static extern int MF_Select(int DeviceAddress, [In] byte[] UID);
 
         [DllImport("CVAPIV01.dll", CharSet = CharSet.Unicode)]
-		public static extern int MF_Select2(int DeviceAddress, byte UID);
+		public static extern int MF_Select2(int DeviceAddress, [In] byte[] UID);
 
         [DllImport("CVAPIV01.dll", CharSet = CharSet.Unicode)]
-		public static extern int MF_Select3(int DeviceAddress, byte UID);
+		public static extern int MF_Select3(int DeviceAddress, [In] byte[] UID);
 
         [DllImport("CVAPIV01.dll", CharSet = CharSet.Unicode)]
 		public static extern int MF_Halt(int DeviceAddress, byte mode);
 
         [DllImport("CVAPIV01.dll", CharSet = CharSet.Unicode)]
-		public static extern int SLE_Generic(int DeviceAddress, byte CRC_Flag, byte length, byte buffer);
+		public static extern int SLE_Generic(int DeviceAddress, byte CRC_Flag, byte length, [In, Out] byte[] buffer);
 
         /// <summary>
         /// KeyAB takes LG_USE_KEY_A or LG_USE_KEY_B.
         /// </summary>
         [DllImport("CVAPIV01.dll", CharSet = CharSet.Unicode)]
-		public static extern int MF_Auth(int DeviceAddress, byte KeyAB, byte snr, byte add_blk);
+		public static extern int MF_Auth(int DeviceAddress, byte KeyAB, [In] byte[] snr, byte add_blk);
 
         /// <summary>
-        /// buffer is a single byte passed by value, so read data is not returned through it;
-        /// MF_HLRead takes a real array.
+        /// buffer is a caller-owned array of num_blk blocks, as in MF_HLRead, that the driver
+        /// fills with the data read.
         /// </summary>
         [DllImport("CVAPIV01.dll", CharSet = CharSet.Unicode)]
-		public static extern int MF_Read(int DeviceAddress, byte add_blk, byte num_blk, byte buffer);
+		public static extern int MF_Read(int DeviceAddress, byte add_blk, byte num_blk, [Out] byte[] buffer);
 
         [DllImport("CVAPIV01.dll", CharSet = CharSet.Unicode)]
-		public static extern int MF_Write(int DeviceAddress, byte add_blk, byte num_blk, byte buffer);
+		public static extern int MF_Write(int DeviceAddress, byte add_blk, byte num_blk, [In] byte[] buffer);
 
         [DllImport("CVAPIV01.dll", CharSet = CharSet.Unicode)]
 		public static extern int MF_Transfer(int DeviceAddress, byte add_blk);
@@ -209,13 +209,13 @@ namespace CV6600Library
 		public static extern int MF_InitValue(int DeviceAddress, byte add_blk, int value);
 
         /// <summary>
-        /// value is passed by value, so the value read is not returned through this parameter.
+        /// value is passed by reference, so the value read comes back through this parameter.
         /// </summary>
         [DllImport("CVAPIV01.dll", CharSet = CharSet.Unicode)]
-		public static extern int MF_ReadValue(int DeviceAddress, byte add_blk, int value);
+		public static extern int MF_ReadValue(int DeviceAddress, byte add_blk, ref int value);
 
         [DllImport("CVAPIV01.dll", CharSet = CharSet.Unicode)]
-		public static extern int MF_LoadKey(int DeviceAddress, byte Key);
+		public static extern int MF_LoadKey(int DeviceAddress, [In] byte[] Key);
 
         /// <summary>
         /// KeyAB takes LG_USE_KEY_A or LG_USE_KEY_B.
