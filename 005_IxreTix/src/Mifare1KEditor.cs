@@ -50,6 +50,7 @@ namespace IxreTix
             }
             catch (Exception ex)
             {
+                this.Cursor = Cursors.Default;
                 MessageBox.Show(ex.Message);
                 return;
             }
@@ -217,6 +218,8 @@ namespace IxreTix
                     else
                     {
                         MessageBox.Show(localization.strings.TarjetaNoEncontrada);
+                        this.Cursor = Cursors.Default;
+                        spcr.Close();
                         return;
                     }
                 }
@@ -435,6 +438,8 @@ namespace IxreTix
                     else
                     {
                         MessageBox.Show(localization.strings.TarjetaNoEncontrada);
+                        spcr.Close();
+                        this.Cursor = Cursors.Default;
                         return;
                     }
                 }
@@ -511,6 +516,8 @@ namespace IxreTix
                     else
                     {
                         MessageBox.Show(localization.strings.TarjetaNoEncontrada);
+                        this.Cursor = Cursors.Arrow;
+                        spcr.Close();
                         return;
                     }
                     // After a successful change the key boxes go back to all FF.
