@@ -72,13 +72,15 @@ namespace Error
 		}
 		/// <summary>
 		/// Returns false on any failure without reporting it; the constructor ignores the result.
+		/// The connection is closed whether or not the insert succeeds.
 		/// </summary>
 		private bool guardarBBDD()
 		{
+			System.Data.SQLite.SQLiteCommand objCommand=null;
+			System.Data.SQLite.SQLiteConnection objConnection = null;
 			try
 			{
-				System.Data.SQLite.SQLiteCommand objCommand=null;
-				System.Data.SQLite.SQLiteConnection objConnection = new System.Data.SQLite.SQLiteConnection();
+				objConnection = new System.Data.SQLite.SQLiteConnection();
 				objConnection.ConnectionString = @"Data Source=.\_db.s3db;Version=3;";
 				objConnection.Open();
 				objCommand = objConnection.CreateCommand();
@@ -99,6 +101,11 @@ namespace Error
 			}
 			catch(Exception)
 			{return false;				
+			}
+			finally
+			{
+				if (objCommand != null) objCommand.Dispose();
+				if (objConnection != null) objConnection.Dispose();
 			}
 		}	
 	}

@@ -28,18 +28,20 @@ namespace Error
 
 			long lngCodigo = 0;
 			string strDesc = null;
+			System.Data.SQLite.SQLiteCommand objCommand = null;
+			System.Data.SQLite.SQLiteConnection objConnection = null;
+			SQLiteDataReader dtrRegistro = null;
 
 			try
 			{				
-				System.Data.SQLite.SQLiteCommand objCommand = null;
-				System.Data.SQLite.SQLiteConnection objConnection = new System.Data.SQLite.SQLiteConnection();
+				objConnection = new System.Data.SQLite.SQLiteConnection();
 				objConnection.ConnectionString = @"Data Source=.\_db.s3db;Version=3;";
 				objConnection.Open();
 				objCommand = objConnection.CreateCommand();
 				// Cadena SQL para recuperar los Item
 				objCommand.CommandText = "SELECT ErrorCodigo, ErrorDesc FROM T_Error";
 
-				SQLiteDataReader dtrRegistro = objCommand.ExecuteReader();
+				dtrRegistro = objCommand.ExecuteReader();
 				
 				while (dtrRegistro.Read())
 				{
@@ -55,6 +57,13 @@ namespace Error
 			}
 			catch (Exception)
 			{
+			}
+			finally
+			{
+				// The reader, command and connection are closed whether or not loading succeeds.
+				if (dtrRegistro != null) dtrRegistro.Dispose();
+				if (objCommand != null) objCommand.Dispose();
+				if (objConnection != null) objConnection.Dispose();
 			}
 		}
 
