@@ -29,5 +29,14 @@ namespace CardLibrary
         public string CardType { get; internal set; }
 
         public string UIField { get; internal set; }
+
+        /// <summary>
+        /// The first block of a MIFARE Classic sector: sectors below 32 have four blocks, and the
+        /// large sectors of a 4K card (32 and above) sixteen, from block 128.
+        /// </summary>
+        internal static int FirstBlock(byte sector)
+        {
+            return sector < 32 ? sector * 4 : 128 + (sector - 32) * 16;
+        }
     }
 }

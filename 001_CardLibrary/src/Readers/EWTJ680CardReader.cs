@@ -271,7 +271,7 @@ namespace CardLibrary.Readers
                 // A sector below 32 takes the first 48 bytes, in blocks sector * 4 to sector * 4 + 2;
                 // a large sector of a 4K card (32 and above, 16 blocks from block
                 // 128 + (sector - 32) * 16) takes every block the data holds.
-                int firstBlock = sector < 32 ? sector * 4 : 128 + (sector - 32) * 16;
+                int firstBlock = CardInfo.FirstBlock(sector);
                 for (int i = 0; i < (sector < 32 ? 3 : data.Length / 16); i++)
                 {
                     byte[] temp = new byte[16];

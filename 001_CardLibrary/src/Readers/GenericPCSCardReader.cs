@@ -402,7 +402,7 @@ namespace CardLibrary.Readers
             if (scard.Connected)
             {
                 string result = LoadKeys(key);
-                int firstBlock = sector < 32 ? sector * 4 : 128 + (sector - 32) * 16;
+                int firstBlock = CardInfo.FirstBlock(sector);
 
                 if (result == "Success")
                 {

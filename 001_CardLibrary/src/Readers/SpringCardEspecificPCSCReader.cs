@@ -510,7 +510,7 @@ namespace CardLibrary.Readers
                     {
                         throw new Exception(Strings.Longitud48);
                     }
-                    int firstBlock = sector < 32 ? sector * 4 : 128 + (sector - 32) * 16;
+                    int firstBlock = CardInfo.FirstBlock(sector);
 
                     // Blocks are written in order and the loop stops at the first failure, so
                     // earlier blocks of the sector may already be changed.

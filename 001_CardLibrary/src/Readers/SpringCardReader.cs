@@ -138,7 +138,7 @@ namespace CardLibrary.Readers
             // the whole read with its error.
             for (int i = 0; i < data.Length / 16; i++)
             {
-                block = (byte)(sector < 32 ? sector * 4 + i : 128 + (sector - 32) * 16 + i);
+                block = (byte)(CardInfo.FirstBlock(sector) + i);
                 ret = SPROX.MifStReadBlock(null, block, aux, key);
                 if (ret == -1)
                 {

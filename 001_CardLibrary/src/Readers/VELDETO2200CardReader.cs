@@ -354,7 +354,7 @@ namespace CardLibrary.Readers
                 return;
             }
 
-            int firstBlock = sector < 32 ? sector * 4 : 128 + (sector - 32) * 16;
+            int firstBlock = CardInfo.FirstBlock(sector);
             result = VELDETO2200.CasMifareAuth(CardHandle, KeyTypeA, (byte)firstBlock, key, Mifare_SN);
             if (result != ERRORS.SCARD_S_SUCCESS)
             {

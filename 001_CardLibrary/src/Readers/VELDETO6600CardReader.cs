@@ -209,7 +209,7 @@ namespace CardLibrary.Readers
                 {
                     throw new Exception(Strings.Longitud48);
                 }
-                ret = CV6600Library.VELDETO6600.MF_HLWrite(0, 0, (byte)(sector < 32 ? sector * 4 : 128 + (sector - 32) * 16), (byte)(sector < 32 ? 3 : data.Length / 16), serial, data);
+                ret = CV6600Library.VELDETO6600.MF_HLWrite(0, 0, (byte)CardInfo.FirstBlock(sector), (byte)(sector < 32 ? 3 : data.Length / 16), serial, data);
             }
             else
             {
