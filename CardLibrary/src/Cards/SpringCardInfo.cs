@@ -98,10 +98,9 @@ namespace CardLibrary.Cards
             {
                 if (mifareType == SpringCardMIFAREType.NoAplicable)
                     return null;
-                // A value of 0 is type A, so together with the check above only type B cards reach
-                // the loop. The loop reads atq bytes 4 through 11, so a type B ATQ must be at
-                // least 12 bytes long.
-                if ((int)(mifareType) == 0)
+                // Together with the check above, only type B cards reach the loop. The loop reads atq
+                // bytes 4 through 11, so a type B ATQ must be at least 12 bytes long.
+                if (mifareType == SpringCardMIFAREType.A)
                     return null;
                 String tmpSerial = String.Empty;
                 for (int i = 4; i <= 11; i++)

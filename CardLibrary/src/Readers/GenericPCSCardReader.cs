@@ -120,12 +120,11 @@ namespace CardLibrary.Readers
         public event EventHandler onSCardStatusChange;
 
         /// <summary>
-        /// Scope 0 is the value of SCARD_SCOPE_USER. Failure throws instead of returning false, so
-        /// this only ever returns true.
+        /// Failure throws instead of returning false, so this only ever returns true.
         /// </summary>
         public bool Open()
         {
-            uIntResult = SCARD.EstablishContext(0, lngNull, lngNull, ref hContext);
+            uIntResult = SCARD.EstablishContext(SCARD_SCOPE_USER, lngNull, lngNull, ref hContext);
             if (uIntResult != ERRORS.SCARD_S_SUCCESS)
             {
                 throw new Exception("PC/SC ERROR: " + SpringCardPCSC.ERRORS.returnErrorStr(uIntResult));

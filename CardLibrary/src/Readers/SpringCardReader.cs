@@ -356,38 +356,38 @@ namespace CardLibrary.Readers
                 switch (System.Convert.ToInt16(techType))
                 {
                     case 1:
-                        sInfo.CardType = "ISO/IEC 14443-A";
-                        sInfo.UIField = "UID";
+                        sInfo.CardType = SpringCardInfo.TYPE_ISO_IEC_14443_A;
+                        sInfo.UIField = SpringCardInfo.ID_UID;
                         sInfo.MIFAREType = SpringCardInfo.SpringCardMIFAREType.A;
                         break;
                     case 2:
-                        sInfo.CardType = "ISO/IEC 14443-B";
-                        sInfo.UIField = "PUPI";
+                        sInfo.CardType = SpringCardInfo.TYPE_ISO_IEC_14443_B;
+                        sInfo.UIField = SpringCardInfo.ID_PUPI;
                         sInfo.MIFAREType = SpringCardInfo.SpringCardMIFAREType.B;
                         break;
                     case 128:
-                        sInfo.CardType = "Calypso (Innovatron)";
-                        sInfo.UIField = "SNR";
+                        sInfo.CardType = SpringCardInfo.TYPE_CALYPSO_INNOVATRON;
+                        sInfo.UIField = SpringCardInfo.ID_SNR;
                         break;
                     case 4:
-                        sInfo.CardType = "ISO/IEC 15693";
-                        sInfo.UIField = "UID";
+                        sInfo.CardType = SpringCardInfo.TYPE_ISO_IEC_15693;
+                        sInfo.UIField = SpringCardInfo.ID_UID;
                         break;
                     case 8:
-                        sInfo.CardType = "NXP ICODE-1";
-                        sInfo.UIField = "SNR";
+                        sInfo.CardType = SpringCardInfo.TYPE_NXP_ICODE_1;
+                        sInfo.UIField = SpringCardInfo.ID_SNR;
                         break;
                     case 64:
-                        sInfo.CardType = "ASK CTS256B/CTS512B";
-                        sInfo.UIField = "SNR";
+                        sInfo.CardType = SpringCardInfo.TYPE_ASK_CTS256B_CTS512B;
+                        sInfo.UIField = SpringCardInfo.ID_SNR;
                         break;
                     case 32:
-                        sInfo.CardType = "S.T. MicroElectronics";
-                        sInfo.UIField = "UID";
+                        sInfo.CardType = SpringCardInfo.TYPE_ST_MICROELECTRONICS;
+                        sInfo.UIField = SpringCardInfo.ID_UID;
                         break;
                     case 16:
-                        sInfo.CardType = "Inside Contactless";
-                        sInfo.UIField = "SNR";
+                        sInfo.CardType = SpringCardInfo.TYPE_INSIDE_CONTACTLESS;
+                        sInfo.UIField = SpringCardInfo.ID_SNR;
                         break;
                 }
 

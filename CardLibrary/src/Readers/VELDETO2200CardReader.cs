@@ -120,7 +120,7 @@ namespace CardLibrary.Readers
         {
 		      if(CardHandle != 0)
             {
-			        result = VELDETO2200.CasDisconnect(CardHandle, 0);
+			        result = VELDETO2200.CasDisconnect(CardHandle, SCARD_LEAVE_CARD);
 
 			        if (result != ERRORS.SCARD_S_SUCCESS)
 		            {
@@ -158,25 +158,25 @@ namespace CardLibrary.Readers
         {
             CurrentProtocol = 0;
             if (CardHandle != 0)
-                VELDETO2200.CasDisconnect(CardHandle, 0);
+                VELDETO2200.CasDisconnect(CardHandle, SCARD_LEAVE_CARD);
             CardHandle = 0;
-            result = VELDETO2200.CasConnectA(hContext, "CASTLES EZ710BU_CL 0", SCARD_SHARE_SHARED, (uint)(SCARD_PROTOCOL_T0 | SCARD_PROTOCOL_T1), ref CardHandle, ref CurrentProtocol);
+            result = VELDETO2200.CasConnectA(hContext, "CASTLES EZ710BU_CL 0", SCARD_SHARE_SHARED, SCARD_PROTOCOL_Tx, ref CardHandle, ref CurrentProtocol);
 
             if (result == (uint)ERRORS.SCARD_W_REMOVED_CARD)
             {
-                result = VELDETO2200.CasConnectA(hContext, "CASTLES EZ710BU_CL 1", SCARD_SHARE_SHARED, (uint)(SCARD_PROTOCOL_T0 | SCARD_PROTOCOL_T1), ref CardHandle, ref CurrentProtocol);
+                result = VELDETO2200.CasConnectA(hContext, "CASTLES EZ710BU_CL 1", SCARD_SHARE_SHARED, SCARD_PROTOCOL_Tx, ref CardHandle, ref CurrentProtocol);
             }
             if (result == (uint)ERRORS.SCARD_W_REMOVED_CARD)
             {
-                result = VELDETO2200.CasConnectA(hContext, "CASTLES EZ710BU_CL 2", SCARD_SHARE_SHARED, (uint)(SCARD_PROTOCOL_T0 | SCARD_PROTOCOL_T1), ref CardHandle, ref CurrentProtocol);
+                result = VELDETO2200.CasConnectA(hContext, "CASTLES EZ710BU_CL 2", SCARD_SHARE_SHARED, SCARD_PROTOCOL_Tx, ref CardHandle, ref CurrentProtocol);
             }
             if (result == (uint)ERRORS.SCARD_W_REMOVED_CARD)
             {
-                result = VELDETO2200.CasConnectA(hContext, "CASTLES EZ710BU_CL 3", SCARD_SHARE_SHARED, (uint)(SCARD_PROTOCOL_T0 | SCARD_PROTOCOL_T1), ref CardHandle, ref CurrentProtocol);
+                result = VELDETO2200.CasConnectA(hContext, "CASTLES EZ710BU_CL 3", SCARD_SHARE_SHARED, SCARD_PROTOCOL_Tx, ref CardHandle, ref CurrentProtocol);
             }
             if (result == (uint)ERRORS.SCARD_W_REMOVED_CARD)
             {
-                result = VELDETO2200.CasConnectA(hContext, "CASTLES EZ710BU_CL 4", SCARD_SHARE_SHARED, (uint)(SCARD_PROTOCOL_T0 | SCARD_PROTOCOL_T1), ref CardHandle, ref CurrentProtocol);
+                result = VELDETO2200.CasConnectA(hContext, "CASTLES EZ710BU_CL 4", SCARD_SHARE_SHARED, SCARD_PROTOCOL_Tx, ref CardHandle, ref CurrentProtocol);
             }
             if (result != ERRORS.SCARD_S_SUCCESS)
             {

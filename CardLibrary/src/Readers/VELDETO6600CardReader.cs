@@ -83,7 +83,7 @@ namespace CardLibrary.Readers
         {
             // Stores the key for the sector in the reader; any non-zero result is treated as a
             // communication failure, before the card is touched.
-            if (CV6600Library.VELDETO6600.MF_StoreKeyToEE(0, 96, sector, key) != 0)
+            if (CV6600Library.VELDETO6600.MF_StoreKeyToEE(0, CV6600Library.VELDETO6600.LG_USE_KEY_A, sector, key) != 0)
             {
                 throw new Exception("No se pudo comunicar con el dispositivo");
             }
@@ -110,17 +110,17 @@ namespace CardLibrary.Readers
             // block) is left out; for sector 5 that is blocks 20 to 22 into 48 bytes.
             ret = CV6600Library.VELDETO6600.MF_HLRead(0, 0, (byte)(sector * 4), 3, serial, data);
 
-            // Library codes handled here: 17 means no card, 0x20 means wrong key, 0x16 means lost
-            // communication, and any other non-zero is reported as unknown.
-            if (ret == 17)
+            // Library codes handled here: no card, wrong key and lost communication; any other
+            // non-zero is reported as unknown.
+            if (ret == CV6600Library.VELDETO6600.LG_NOTAG_ERR)
             {
                 throw new Exception(Strings.TarjetaNoEncontrada);
             }
-            if (ret == 0x20)
+            if (ret == CV6600Library.VELDETO6600.LG_MF_AUTHERR)
             {
                 throw new Exception(Strings.ContraseñaInvalida);
             }
-            if (ret == 0x16)
+            if (ret == CV6600Library.VELDETO6600.LG_CRD_ERR)
             {
                 throw new Exception(Strings.ComunicacionPerdida);
             }
@@ -155,15 +155,15 @@ namespace CardLibrary.Readers
             // at offset 48.
             ret = CV6600Library.VELDETO6600.MF_HLRead(0, 0, (byte)(sector * 4), 4, serial, data);
 
-            if (ret == 17)
+            if (ret == CV6600Library.VELDETO6600.LG_NOTAG_ERR)
             {
                 throw new Exception(Strings.TarjetaNoEncontrada);
             }
-            if (ret == 0x20)
+            if (ret == CV6600Library.VELDETO6600.LG_MF_AUTHERR)
             {
                 throw new Exception(Strings.ContraseñaInvalida);
             }
-            if (ret == 0x16)
+            if (ret == CV6600Library.VELDETO6600.LG_CRD_ERR)
             {
                 throw new Exception(Strings.ComunicacionPerdida);
             }
@@ -231,15 +231,15 @@ namespace CardLibrary.Readers
                     ret = CV6600Library.VELDETO6600.MF_HLWrite(0, 0, 1, 2, serial, data);
                 }
             }
-            if (ret == 17)
+            if (ret == CV6600Library.VELDETO6600.LG_NOTAG_ERR)
             {
                 throw new Exception(Strings.TarjetaNoEncontrada);
             }
-            if (ret == 0x20)
+            if (ret == CV6600Library.VELDETO6600.LG_MF_AUTHERR)
             {
                 throw new Exception(Strings.ContraseñaInvalida);
             }
-            if (ret == 0x16)
+            if (ret == CV6600Library.VELDETO6600.LG_CRD_ERR)
             {
                 throw new Exception(Strings.ComunicacionPerdida);
             }
@@ -263,15 +263,15 @@ namespace CardLibrary.Readers
             // block is range-checked.
             byte adr = (byte)(sector * 4 + block);
             ret = CV6600Library.VELDETO6600.MF_HLWrite(0, 0, adr, 1, serial, data);
-            if (ret == 17)
+            if (ret == CV6600Library.VELDETO6600.LG_NOTAG_ERR)
             {
                 throw new Exception(Strings.TarjetaNoEncontrada);
             }
-            if (ret == 0x20)
+            if (ret == CV6600Library.VELDETO6600.LG_MF_AUTHERR)
             {
                 throw new Exception(Strings.ContraseñaInvalida);
             }
-            if (ret == 0x16)
+            if (ret == CV6600Library.VELDETO6600.LG_CRD_ERR)
             {
                 throw new Exception(Strings.ComunicacionPerdida);
             }
