@@ -55,7 +55,7 @@ namespace CardLibrary.Cards
         /// </summary>
         public bool HasATQField
         {
-            get { return ((int)(mifareType) != (int)(SpringCardMIFAREType.NoAplicable)); }
+            get { return (mifareType != SpringCardMIFAREType.NoAplicable); }
         }
         public bool HasSAKField
         {

@@ -108,8 +108,7 @@ namespace CardLibrary.Readers
         /// </summary>
         internal void verifyName()
         {
-            int index = -1;
-            index = DeviceNameList._blackList.FindIndex(d => _displayName.StartsWith(d));
+            int index = DeviceNameList._blackList.FindIndex(d => _displayName.StartsWith(d));
             if (index != -1)
             {
                 // Replace swaps every occurrence in the display name, while ReaderName keeps the

@@ -152,7 +152,7 @@ namespace CardLibrary.Readers
             // its own slot and the reads refer to it by the same number.
             if (!LoadKey(sector, key))
             {
-                throw new Exception("EWTJ680 API: Cannot load key of sector" + Convert.ToInt32(sector));
+                throw new Exception("EWTJ680 API: Cannot load key of sector" + sector);
             }
 
             for (int i = 0; i < 3; i++)
@@ -165,7 +165,7 @@ namespace CardLibrary.Readers
                     ret = EWTJ_680LibraryClass.E680_block_read((byte)(sector * 4 + i), keyType, sector, blockBuffer);
                     if (ret != 1)
                     {
-                        throw new Exception(string.Format("EWTJ680 API: Cannot read sector {0}. Please verify security settings", Convert.ToInt32(sector)));
+                        throw new Exception(string.Format("EWTJ680 API: Cannot read sector {0}. Please verify security settings", sector));
                     }
                 }
 
@@ -192,7 +192,7 @@ namespace CardLibrary.Readers
 
             if (!LoadKey(sector, key))
             {
-                throw new Exception("EWTJ680 API: Cannot load key of sector" + Convert.ToInt32(sector));
+                throw new Exception("EWTJ680 API: Cannot load key of sector" + sector);
             }
 
             byte keyType = 0;
@@ -203,7 +203,7 @@ namespace CardLibrary.Readers
                 ret = EWTJ_680LibraryClass.E680_sector_read(sector, keyType, sector, data);
                 if (ret != 1)
                 {
-                    throw new Exception(string.Format("EWTJ680 API: Cannot read sector {0}. Please verify security settings", Convert.ToInt32(sector)));
+                    throw new Exception(string.Format("EWTJ680 API: Cannot read sector {0}. Please verify security settings", sector));
                 }
             }
 
@@ -286,7 +286,7 @@ namespace CardLibrary.Readers
                         ret = EWTJ_680LibraryClass.E680_block_write((byte)(firstBlock + i), keyType, sector, temp);
                         if (ret != 1)
                         {
-                            throw new Exception(string.Format("EWTJ680 API: Cannot write sector {0}. Please verify security settings", Convert.ToInt32(sector)));
+                            throw new Exception(string.Format("EWTJ680 API: Cannot write sector {0}. Please verify security settings", sector));
                         }
                     }
                 }
@@ -312,7 +312,7 @@ namespace CardLibrary.Readers
                 result = EWTJ_680LibraryClass.E680_block_write(1, writeKeyType, sector, block1);
                 if (result != 1)
                 {
-                    throw new Exception(string.Format("EWTJ680 API: Cannot write sector {0}. Please verify security settings", Convert.ToInt32(sector)));
+                    throw new Exception(string.Format("EWTJ680 API: Cannot write sector {0}. Please verify security settings", sector));
                 }
             }
 
@@ -325,7 +325,7 @@ namespace CardLibrary.Readers
                 result = EWTJ_680LibraryClass.E680_block_write(2, writeKeyType, sector, block2);
                 if (result != 1)
                 {
-                    throw new Exception(string.Format("EWTJ680 API: Cannot write sector {0}. Please verify security settings", Convert.ToInt32(sector)));
+                    throw new Exception(string.Format("EWTJ680 API: Cannot write sector {0}. Please verify security settings", sector));
                 }
             }
         }
@@ -353,7 +353,7 @@ namespace CardLibrary.Readers
                 ret = EWTJ_680LibraryClass.E680_block_write(nBlockAddr, keyType, sector, data);
                 if (ret != 1)
                 {
-                    throw new Exception(string.Format("EWTJ680 API: Cannot write sector {0}. Please verify security settings", Convert.ToInt32(sector)));
+                    throw new Exception(string.Format("EWTJ680 API: Cannot write sector {0}. Please verify security settings", sector));
                 }
             }
         }

@@ -24,20 +24,19 @@ namespace CardLibrary.Readers
             short ret = SPROX.ReaderOpen("");
             // The RF field is switched on whatever ReaderOpen returned; only ReaderOpen's result
             // decides the return value.
-            SPROX.ControlRF((byte)1);
+            SPROX.ControlRF(1);
             return (ret == 0);
         }
 
         public void Close()
         {
-            SPROX.ControlRF((byte)0);
+            SPROX.ControlRF(0);
             SPROX.ReaderClose();
         }
 
         public CardInfo ReadInfo()
         {
-            SpringCardInfo info = FindCard();
-            return info;
+            return FindCard();
         }
 
         public CardInfo ReadInfo(string reader)
@@ -335,7 +334,7 @@ namespace CardLibrary.Readers
 
             ushort techType = 0;
             // A mask of 0xFFFF accepts every technology the reader can detect.
-            UInt16 techMask = System.Convert.ToUInt16(0xFFFF);
+            UInt16 techMask = 0xFFFF;
             // serialNoLen goes in as the capacity (12) and comes back as the real length; ID keeps
             // the whole 12-byte buffer, and IDLen marks the valid part.
             byte[] serialNo = new byte[12];
@@ -345,7 +344,7 @@ namespace CardLibrary.Readers
             if (ret == 0)
             {
                 // Makes the buzzer beep
-                SPROX.ControlBuzzer(ushort.Parse("100"));
+                SPROX.ControlBuzzer(100);
                 // UID 
                 sInfo.ID = serialNo;
                 sInfo.IDLen = serialNoLen;
@@ -353,7 +352,7 @@ namespace CardLibrary.Readers
                 // Defaults to NoAplicable so that technologies other than A and B are refused by
                 // the read and write methods.
                 sInfo.MIFAREType = SpringCardInfo.SpringCardMIFAREType.NoAplicable;
-                switch (System.Convert.ToInt16(techType))
+                switch (techType)
                 {
                     case 1:
                         sInfo.CardType = SpringCardInfo.TYPE_ISO_IEC_14443_A;

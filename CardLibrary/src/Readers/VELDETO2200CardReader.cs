@@ -162,19 +162,19 @@ namespace CardLibrary.Readers
             CardHandle = 0;
             result = VELDETO2200.CasConnectA(hContext, "CASTLES EZ710BU_CL 0", SCARD_SHARE_SHARED, SCARD_PROTOCOL_Tx, ref CardHandle, ref CurrentProtocol);
 
-            if (result == (uint)ERRORS.SCARD_W_REMOVED_CARD)
+            if (result == ERRORS.SCARD_W_REMOVED_CARD)
             {
                 result = VELDETO2200.CasConnectA(hContext, "CASTLES EZ710BU_CL 1", SCARD_SHARE_SHARED, SCARD_PROTOCOL_Tx, ref CardHandle, ref CurrentProtocol);
             }
-            if (result == (uint)ERRORS.SCARD_W_REMOVED_CARD)
+            if (result == ERRORS.SCARD_W_REMOVED_CARD)
             {
                 result = VELDETO2200.CasConnectA(hContext, "CASTLES EZ710BU_CL 2", SCARD_SHARE_SHARED, SCARD_PROTOCOL_Tx, ref CardHandle, ref CurrentProtocol);
             }
-            if (result == (uint)ERRORS.SCARD_W_REMOVED_CARD)
+            if (result == ERRORS.SCARD_W_REMOVED_CARD)
             {
                 result = VELDETO2200.CasConnectA(hContext, "CASTLES EZ710BU_CL 3", SCARD_SHARE_SHARED, SCARD_PROTOCOL_Tx, ref CardHandle, ref CurrentProtocol);
             }
-            if (result == (uint)ERRORS.SCARD_W_REMOVED_CARD)
+            if (result == ERRORS.SCARD_W_REMOVED_CARD)
             {
                 result = VELDETO2200.CasConnectA(hContext, "CASTLES EZ710BU_CL 4", SCARD_SHARE_SHARED, SCARD_PROTOCOL_Tx, ref CardHandle, ref CurrentProtocol);
             }
@@ -204,11 +204,11 @@ namespace CardLibrary.Readers
 
         public byte[] ReadSector(VELDETO2200CardInfo info, byte sector, byte[] key)
         {
-            return ReadMifare(info, (byte)sector, key);
+            return ReadMifare(info, sector, key);
         }
         public byte[] ReadSectorComplete(VELDETO2200CardInfo info, byte sector, byte[] key)
         {
-            return ReadMifareComplete(info, (byte)sector, key);
+            return ReadMifareComplete(info, sector, key);
         }
         
         /// <summary>
@@ -333,11 +333,11 @@ namespace CardLibrary.Readers
 
         public void WriteSector(VELDETO2200CardInfo info, byte sector, byte[] key, byte[] data)
         {            
-            WriteMifare(info, (byte)sector, key, data);
+            WriteMifare(info, sector, key, data);
         }
         public void WriteBlock(VELDETO2200CardInfo info, byte sector, byte block, byte[] key, byte[] data)
         {
-            WriteMifare(info, (byte)sector, block, key, data);
+            WriteMifare(info, sector, block, key, data);
         }
 
         /// <summary>
@@ -412,10 +412,10 @@ namespace CardLibrary.Readers
                 Array.Copy(data, 0, res1, 0, SCARD_PROTOCOL_SYNC);
                 Array.Copy(data, SCARD_PROTOCOL_SYNC, res2, 0, SCARD_PROTOCOL_SYNC);
 
-                result = VELDETO2200.CasMifareWriteBlock(CardHandle, (byte)1, res1);
+                result = VELDETO2200.CasMifareWriteBlock(CardHandle, 1, res1);
                 if (result == ERRORS.SCARD_S_SUCCESS)
                 {
-                    result = VELDETO2200.CasMifareWriteBlock(CardHandle, (byte)2, res2);
+                    result = VELDETO2200.CasMifareWriteBlock(CardHandle, 2, res2);
                     if (result != ERRORS.SCARD_S_SUCCESS)
                     {
                         throw new Exception("CasMifareWriteBlock ERROR: " + ERRORS.returnErrorStr(result));

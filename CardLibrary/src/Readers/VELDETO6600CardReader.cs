@@ -63,7 +63,7 @@ namespace CardLibrary.Readers
             size[0] = 8;
             byte[] id = new byte[8];
             // With no card, or any other failed request, there is no card info to give.
-            if (CV6600Library.VELDETO6600.MF_HLRequest(0, (byte)0, size, id) != 0)
+            if (CV6600Library.VELDETO6600.MF_HLRequest(0, 0, size, id) != 0)
             {
                 return null;
             }
