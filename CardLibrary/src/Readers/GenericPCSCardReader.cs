@@ -486,9 +486,9 @@ namespace CardLibrary.Readers
         /// status is not Success, it is sent again with P1 zero. If both fail, this throws with the
         /// status text, so it never returns anything but "Success".
         /// </summary>
-        public string ReadBinary(byte sector, ref byte[] baRBufBlock)
+        public string ReadBinary(byte block, ref byte[] baRBufBlock)
         {
-            string pBlockNumber = sector.ToString("X2");
+            string pBlockNumber = block.ToString("X2");
 
             CAPDU apdu = new CAPDU("FF B0 " + pBlockNumber + " " + pBlockNumber + " 00");
             RAPDU ret = scard.Transmit(apdu);
@@ -543,17 +543,17 @@ namespace CardLibrary.Readers
         }
 
         /// <summary>
-        /// Expects the block number, not the sector. The data field is 01 00, then the block, then
+        /// The data field is 01 00, then the block, then
         /// 60 (the value of KeyTypeA), then the key location: 03 first, then 00. When not connected
         /// it returns a message string instead of throwing.
         /// </summary>
-        public string GeneralAuthenticate(byte sector)
+        public string GeneralAuthenticate(byte block)
         {
             if (scard.Connected)
             {
-                String secNum = sector.ToString("X2");
+                String pBlockNumber = block.ToString("X2");
 
-                CAPDU apdu = new CAPDU("FF 86 00 00 05 01 00 " + secNum + " 60 03");
+                CAPDU apdu = new CAPDU("FF 86 00 00 05 01 00 " + pBlockNumber + " 60 03");
                 RAPDU ret = scard.Transmit(apdu);
 
                 if (ret.SWString == "Success")
@@ -561,7 +561,7 @@ namespace CardLibrary.Readers
                     return "Success";
                 }
 
-                apdu = new CAPDU("FF 86 00 00 05 01 00 " + secNum + " 60 00");
+                apdu = new CAPDU("FF 86 00 00 05 01 00 " + pBlockNumber + " 60 00");
                 ret = scard.Transmit(apdu);
                 if (ret.SWString == "Success")
                 {
@@ -578,9 +578,9 @@ namespace CardLibrary.Readers
         /// Same two-form retry as ReadBinary. Unlike ReadBinary, the failing status string is
         /// returned to the caller instead of being thrown.
         /// </summary>
-        public string UpdateBinary(byte sector, byte dataLength, byte[] data)
+        public string UpdateBinary(byte block, byte dataLength, byte[] data)
         {
-            string pBlockNumber = sector.ToString("X2");
+            string pBlockNumber = block.ToString("X2");
             string pDataLength = dataLength.ToString("X2");
             string pData = "";
 

@@ -297,16 +297,16 @@ namespace CardLibrary.Readers
         }
 
         /// <summary>
-        /// Authenticates the block given as sector with key type A (0x60) from key slot 03, then
+        /// Authenticates the block with key type A (0x60) from key slot 03, then
         /// falls back to slot 00; throws if both fail.
         /// </summary>
-        public string GeneralAuthenticate(byte sector)
+        public string GeneralAuthenticate(byte block)
         {
             if (scard.Connected)//已插入Smartcard PC/SC卡
             {
-                string Sec = sector.ToString("X2");
+                string BlockHex = block.ToString("X2");
 
-                CAPDU command = new CAPDU("FF 86 00 00 05 01 00 " + Sec + " 60 03");
+                CAPDU command = new CAPDU("FF 86 00 00 05 01 00 " + BlockHex + " 60 03");
 
 
                 RAPDU response = scard.Transmit(command);
@@ -316,7 +316,7 @@ namespace CardLibrary.Readers
                 }
                 else
                 {
-                    command = new CAPDU("FF 86 00 00 05 01 00 " + Sec + " 60 00");
+                    command = new CAPDU("FF 86 00 00 05 01 00 " + BlockHex + " 60 00");
 
                     response = scard.Transmit(command);
                     if (response.SWString == "Success")
@@ -334,17 +334,17 @@ namespace CardLibrary.Readers
         }
 
         /// <summary>
-        /// Write a Sector of an inserted .NetMemoryTag.
+        /// Write a block of an inserted .NetMemoryTag.
         /// </summary>
-        /// <param name="sector">Sector to be written</param>
+        /// <param name="block">Block to be written</param>
         /// <param name="dataLength">Write date length</param>
         /// <param name="data">Write date</param>
         /// <returns></returns>
-        public string UpdateBinary(Byte sector, Byte dataLength, Byte[] data)
+        public string UpdateBinary(Byte block, Byte dataLength, Byte[] data)
         {
             // The same byte is used for both P1 and P2 first; on failure P1 is retried as 00 with
             // P2 holding the block number.
-            string Sec = sector.ToString("X2");
+            string BlockHex = block.ToString("X2");
             string Len = dataLength.ToString("X2");
 
             string Result = "";
@@ -352,7 +352,7 @@ namespace CardLibrary.Readers
             {
                 Result += data[i].ToString("X2") + " ";
             }
-            CAPDU CapduCommand = new CAPDU("FF D6 " + Sec + " " + Sec + " " + Len + " " + Result);
+            CAPDU CapduCommand = new CAPDU("FF D6 " + BlockHex + " " + BlockHex + " " + Len + " " + Result);
 
 
             RAPDU RapduResponse = scard.Transmit(CapduCommand);
@@ -362,7 +362,7 @@ namespace CardLibrary.Readers
             }
             else
             {
-                CapduCommand = new CAPDU("FF D6 00 " + Sec + " " + Len + " " + Result);
+                CapduCommand = new CAPDU("FF D6 00 " + BlockHex + " " + Len + " " + Result);
                 RapduResponse = scard.Transmit(CapduCommand);
                 if (RapduResponse.SWString == "Success")
                 {
@@ -577,21 +577,21 @@ namespace CardLibrary.Readers
         /// <summary>
         /// Reads a block of data from Mifare card.
         /// </summary>
-        /// <param name="sector"></param>
+        /// <param name="block"></param>
         /// <param name="key"></param>
         /// <param name="baRBufBlock"></param>
         /// <returns></returns>
-        public String MifareClassicRead(Byte sector, Byte[] key, ref byte[] baRBufBlock)
+        public String MifareClassicRead(Byte block, Byte[] key, ref byte[] baRBufBlock)
         {
-            string Sec = sector.ToString("X2");
+            string BlockHex = block.ToString("X2");
             string Result = "";
             for (int i = 0; i < key.Length; i++)
             {
                 Result += key[i].ToString("X2") + " ";
             }
-            // The parameter named sector is used as the absolute block number in P2, and the key
+            // The absolute block number goes in P2, and the key
             // travels in the APDU data with length 06.
-            CAPDU CapduCommand = new CAPDU("FF F3 00 " + Sec + " 06 " + Result);
+            CAPDU CapduCommand = new CAPDU("FF F3 00 " + BlockHex + " 06 " + Result);
 
 
             RAPDU RapduResponse = scard.Transmit(CapduCommand);
@@ -609,12 +609,12 @@ namespace CardLibrary.Readers
         /// <summary>
         /// Function writes data to block of Mifare card.
         /// </summary>
-        /// <param name="sector">Sector address</param>
+        /// <param name="block">Block address</param>
         /// <param name="data">The block data buffer to write</param>
         /// <returns></returns>
-        public String MifareClassicWrite(Byte sector, Byte[] key, Byte dataLength, Byte[] data)
+        public String MifareClassicWrite(Byte block, Byte[] key, Byte dataLength, Byte[] data)
         {
-            string Sec = sector.ToString("X2");
+            string BlockHex = block.ToString("X2");
             string Len = dataLength.ToString("X2");
             string Result = "";
             int i;
@@ -629,11 +629,11 @@ namespace CardLibrary.Readers
 
             // Lc counts data plus the 6 key bytes; 16 data bytes give 22 (0x16). Convert.ToByte
             // throws if data exceeds 249 bytes.
-            byte Key_Num = Convert.ToByte(6 + data.Length);
-            string Key = Key_Num.ToString("X2");
+            byte Lc_Num = Convert.ToByte(6 + data.Length);
+            string Lc = Lc_Num.ToString("X2");
 
             // Data bytes come first and the key after them, in that order in the APDU body.
-            CAPDU CapduCommand = new CAPDU("FF F4 00 " + Sec + " " + Key + " " + Result);
+            CAPDU CapduCommand = new CAPDU("FF F4 00 " + BlockHex + " " + Lc + " " + Result);
 
 
             RAPDU RapduResponse = scard.Transmit(CapduCommand);
@@ -664,16 +664,16 @@ namespace CardLibrary.Readers
         /// <summary>
         /// funcion leer 
         /// </summary>
-        /// <param name="sector"></param>
+        /// <param name="block"></param>
         /// <param name="baRBufBlock"></param>
         /// <returns></returns>
-        public string ReadBinary(Byte sector, ref byte[] baRBufBlock)
+        public string ReadBinary(Byte block, ref byte[] baRBufBlock)
         {
-            string Sec = sector.ToString("X2");
+            string BlockHex = block.ToString("X2");
 
             // Le 00 asks for the full block; the retry sends P1 00 with the block number in P2,
             // and it throws if both fail.
-            CAPDU command = new CAPDU("FF B0 " + Sec + " " + Sec + " 00");
+            CAPDU command = new CAPDU("FF B0 " + BlockHex + " " + BlockHex + " 00");
 
             RAPDU response = scard.Transmit(command);
             if (response.SWString == "Success")
@@ -683,7 +683,7 @@ namespace CardLibrary.Readers
             }
             else
             {
-                command = new CAPDU("FF B0 00 " + Sec + " 00");
+                command = new CAPDU("FF B0 00 " + BlockHex + " 00");
                 response = scard.Transmit(command);
                 if (response.SWString == "Success")
                 {
