@@ -392,9 +392,8 @@ namespace CardLibrary.Readers
         private byte[] ReadMifareComplete(SpringCardspecificPCSCInfo info, byte sector, byte[] key)
         {
 
-            // The constant used here is 16, giving a 16-byte buffer, though each successful read
-            // replaces it with the response bytes anyway.
-            baRBufBlock = new byte[SpringCardEspecificPCSCReader.SCARD_PROTOCOL_SYNC];
+            // Each successful read replaces this buffer with the response bytes anyway.
+            baRBufBlock = new byte[16];
             byte[] data = new byte[64];
             string result = "";
             if (scard.Connected)//已插入Smartcard PC/SC卡
@@ -489,9 +488,8 @@ namespace CardLibrary.Readers
         /// <param name="data"></param>
         private void WriteMifare(SpringCardspecificPCSCInfo info, byte sector, byte[] key, byte[] data)
         {
-            // SCARD_PROTOCOL_SYNC is 16, so this is one block-sized buffer reused for each of the
-            // block writes.
-            byte[] baWBufBlock = new byte[SpringCardEspecificPCSCReader.SCARD_PROTOCOL_SYNC];
+            // One block-sized buffer reused for each of the block writes.
+            byte[] baWBufBlock = new byte[16];
             // Null data is ignored without writing or throwing.
             if (data == null)
             {

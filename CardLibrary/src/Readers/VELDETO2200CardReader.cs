@@ -79,7 +79,7 @@ namespace CardLibrary.Readers
         private byte[] Mifare_SN = new byte[10];
 
         //Buffers
-        private byte[] baRBufBlock = new byte[SCARD_PROTOCOL_SYNC];
+        private byte[] baRBufBlock = new byte[16];
 
         //Internal variables
         private uint lngNull = 0;
@@ -218,7 +218,7 @@ namespace CardLibrary.Readers
         /// </summary>
         private byte[] ReadMifare(VELDETO2200CardInfo info, byte sector, byte[] key)
         {
-            baRBufBlock = new byte[SCARD_PROTOCOL_SYNC];
+            baRBufBlock = new byte[16];
             byte[] salida = new byte[48];
 
             // The first block of a sector is sector*4, for example sector 5 gives block 20. The
@@ -245,15 +245,13 @@ namespace CardLibrary.Readers
                     switch (i)
                     {
                         case 0: // 1st 16 bytes
-                            Array.Copy(baRBufBlock, 0, salida, 0, SCARD_PROTOCOL_SYNC);
+                            Array.Copy(baRBufBlock, 0, salida, 0, 16);
                             break;
                         case 1: // 2nd 16 bytes
-                            Array.Copy(baRBufBlock, 0, salida, SCARD_PROTOCOL_SYNC, SCARD_PROTOCOL_SYNC);
+                            Array.Copy(baRBufBlock, 0, salida, 16, 16);
                             break;
                         case 2: // 3rd 16 bytes
-                            // MAXIMUM_ATTR_STRING_LENGTH equals 32, so this is offset 2*16 inside
-                            // the output.
-                            Array.Copy(baRBufBlock, 0, salida, MAXIMUM_ATTR_STRING_LENGTH, SCARD_PROTOCOL_SYNC);
+                            Array.Copy(baRBufBlock, 0, salida, 32, 16);
                             break;                            
                     }  
                 }                      
@@ -272,10 +270,10 @@ namespace CardLibrary.Readers
                     switch (i)
                     {
                         case 1:
-                            Array.Copy(baRBufBlock, 0, salida2, 0, SCARD_PROTOCOL_SYNC);
+                            Array.Copy(baRBufBlock, 0, salida2, 0, 16);
                             break;
                         case 2:
-                            Array.Copy(baRBufBlock, 0, salida2, SCARD_PROTOCOL_SYNC, SCARD_PROTOCOL_SYNC);
+                            Array.Copy(baRBufBlock, 0, salida2, 16, 16);
                             break;
                     }  
                 }
@@ -292,7 +290,7 @@ namespace CardLibrary.Readers
         /// </summary>
         private byte[] ReadMifareComplete(VELDETO2200CardInfo info, byte sector, byte[] key)
         {
-            baRBufBlock = new byte[SCARD_PROTOCOL_SYNC];
+            baRBufBlock = new byte[16];
             byte[] salida = new byte[64];
 
 
@@ -315,16 +313,16 @@ namespace CardLibrary.Readers
                 switch (i)
                 {
                     case 0: // 1st 16 bytes
-                        Array.Copy(baRBufBlock, 0, salida, 0, SCARD_PROTOCOL_SYNC);
+                        Array.Copy(baRBufBlock, 0, salida, 0, 16);
                         break;
                     case 1: // 2nd 16 bytes
-                        Array.Copy(baRBufBlock, 0, salida, SCARD_PROTOCOL_SYNC, SCARD_PROTOCOL_SYNC);
+                        Array.Copy(baRBufBlock, 0, salida, 16, 16);
                         break;
                     case 2: // 3rd 16 bytes
-                        Array.Copy(baRBufBlock, 0, salida, MAXIMUM_ATTR_STRING_LENGTH, SCARD_PROTOCOL_SYNC);
+                        Array.Copy(baRBufBlock, 0, salida, 32, 16);
                         break;
                     case 3: // 4th 16 bytes
-                        Array.Copy(baRBufBlock, 0, salida, 3 * SCARD_PROTOCOL_SYNC, SCARD_PROTOCOL_SYNC);
+                        Array.Copy(baRBufBlock, 0, salida, 48, 16);
                         break;
                 }
             }
@@ -366,26 +364,26 @@ namespace CardLibrary.Readers
                 if (data.Length != 48 && data.Length != 240)
                     throw new Exception(Strings.Longitud48);
 
-                for (int i = 0; i < (sector < 32 ? 3 : data.Length / SCARD_PROTOCOL_SYNC); i++)
+                for (int i = 0; i < (sector < 32 ? 3 : data.Length / 16); i++)
                 {
                     switch (i)
                     {
                         case 0: // 1st 16 bytes
-                            Array.Copy(data, 0, baRBufBlock, 0, SCARD_PROTOCOL_SYNC);
+                            Array.Copy(data, 0, baRBufBlock, 0, 16);
                             // Writes go through the shared baRBufBlock, so a concurrent read on
                             // the same instance would corrupt them.
                             result = VELDETO2200.CasMifareWriteBlock(CardHandle, (byte)(firstBlock + i), baRBufBlock);
                             break;
                         case 1: // 2nd 16 bytes
-                            Array.Copy(data, SCARD_PROTOCOL_SYNC, baRBufBlock, 0, SCARD_PROTOCOL_SYNC);
+                            Array.Copy(data, 16, baRBufBlock, 0, 16);
                             result = VELDETO2200.CasMifareWriteBlock(CardHandle, (byte)(firstBlock + i), baRBufBlock);
                             break;
                         case 2: // 3rd 16 bytes
-                            Array.Copy(data, MAXIMUM_ATTR_STRING_LENGTH, baRBufBlock, 0, SCARD_PROTOCOL_SYNC);
+                            Array.Copy(data, 32, baRBufBlock, 0, 16);
                             result = VELDETO2200.CasMifareWriteBlock(CardHandle, (byte)(firstBlock + i), baRBufBlock);
                             break;
                         default:
-                            Array.Copy(data, i * SCARD_PROTOCOL_SYNC, baRBufBlock, 0, SCARD_PROTOCOL_SYNC);
+                            Array.Copy(data, i * 16, baRBufBlock, 0, 16);
                             result = VELDETO2200.CasMifareWriteBlock(CardHandle, (byte)(firstBlock + i), baRBufBlock);
                             break;
                     }
@@ -409,8 +407,8 @@ namespace CardLibrary.Readers
                 byte[] res1 = new byte[16];
                 byte[] res2 = new byte[16];
 
-                Array.Copy(data, 0, res1, 0, SCARD_PROTOCOL_SYNC);
-                Array.Copy(data, SCARD_PROTOCOL_SYNC, res2, 0, SCARD_PROTOCOL_SYNC);
+                Array.Copy(data, 0, res1, 0, 16);
+                Array.Copy(data, 16, res2, 0, 16);
 
                 result = VELDETO2200.CasMifareWriteBlock(CardHandle, 1, res1);
                 if (result == ERRORS.SCARD_S_SUCCESS)
@@ -434,7 +432,7 @@ namespace CardLibrary.Readers
         /// </summary>
         private void WriteMifare(VELDETO2200CardInfo info, byte sector, byte block, byte[] key, byte[] data)
         {            
-            if (data.Length != SCARD_PROTOCOL_SYNC)
+            if (data.Length != 16)
                 throw new Exception(Strings.Longitud16);
 
             byte index = (byte)(sector * 4 + block);
