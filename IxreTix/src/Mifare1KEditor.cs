@@ -12,8 +12,8 @@ namespace IxreTix
 {
     public partial class Mifare1KEditor : Form
     {
-        private Mifare1KReader spcr;
-        private CardInfo sci;
+        private Mifare1KReader lector;
+        private CardInfo infoTarjeta;
         private Mifare1KReader.ReaderInterface readerInterface;
         private byte[] datosTemporales;
         private dataSector.EstadoSector estadoDatos;
@@ -21,15 +21,15 @@ namespace IxreTix
         public Mifare1KEditor(string language, Mifare1KReader.ReaderInterface readerInterface)
         {
             this.readerInterface = readerInterface;
-            this.spcr = new Mifare1KReader(readerInterface);
+            this.lector = new Mifare1KReader(readerInterface);
             InitializeComponent();
         }
 
         public Mifare1KEditor(string language, Mifare1KReader.ReaderInterface readerInterface, string readerName)
         {
             this.readerInterface = readerInterface;
-            this.spcr = new Mifare1KReader(readerInterface);
-            this.spcr.ReaderName = readerName;
+            this.lector = new Mifare1KReader(readerInterface);
+            this.lector.ReaderName = readerName;
             InitializeComponent();
         }
 
@@ -56,27 +56,27 @@ namespace IxreTix
             }
 
 
-            if (spcr == null)
+            if (lector == null)
                 return;
 
-            if (spcr.Open())
+            if (lector.Open())
             {
                 try
                 {
-                    this.sci = spcr.ReadInfo();
-                    if (sci != null)
+                    this.infoTarjeta = lector.ReadInfo();
+                    if (infoTarjeta != null)
                     {
-                        mifare1KData.SetInfo(sci);
+                        mifare1KData.SetInfo(infoTarjeta);
                         // Lets the card info paint before the slower sector reads start.
                         Application.DoEvents();
 
-                        if (this.sci != null)
+                        if (this.infoTarjeta != null)
                         {
                             // A 1K card has 16 sectors, 0 to 15. Each is read in turn and stored
                             // as read or failed.
                             for (byte i = 0; i < 16; i++)
                             {
-                                leerSector(this.sci, i, keyA);
+                                leerSector(this.infoTarjeta, i, keyA);
                             }
                             // The selected sector is shown again from what was just read.
                             selectorSector_ValueChanged(this, EventArgs.Empty);
@@ -97,7 +97,7 @@ namespace IxreTix
                         MessageBox.Show(ex.Message);
                 }
             }
-            spcr.Close();
+            lector.Close();
             this.Cursor = Cursors.Default;
         }
 
@@ -109,7 +109,7 @@ namespace IxreTix
             // marked failed. A null result is also stored as failed.
             try
             {
-                byte[] r = spcr.ReadSector(sci, sector, key);
+                byte[] r = lector.ReadSector(infoTarjeta, sector, key);
 
                 if (r != null)
                     mifare1KData.SetData(dataSector.EstadoSector.Leido, sector, r);
@@ -123,7 +123,7 @@ namespace IxreTix
                 {
                     try
                     {
-                        byte[] r = spcr.ReadSector(sci, sector, key_of_the_sector);
+                        byte[] r = lector.ReadSector(infoTarjeta, sector, key_of_the_sector);
 
                         if (r != null)
                             mifare1KData.SetData(dataSector.EstadoSector.Leido, sector, r);
@@ -151,11 +151,11 @@ namespace IxreTix
 
         private void button2_Click(object sender, EventArgs e)
         {
-            byte[] tipoKey;
+            byte[] claveGeneral;
 
             try
             {
-                tipoKey = mifare1KData.ReadPassword;
+                claveGeneral = mifare1KData.ReadPassword;
             }
             catch (Exception ex)
             {
@@ -165,13 +165,13 @@ namespace IxreTix
 
 
             this.Cursor = Cursors.WaitCursor;
-            if (spcr.Open())
+            if (lector.Open())
             {
                 try
                 {
-                    this.sci = spcr.ReadInfo();
+                    this.infoTarjeta = lector.ReadInfo();
                     Application.DoEvents();
-                    if (this.sci != null)
+                    if (this.infoTarjeta != null)
                     {
                         byte[] datosBloque = bloqueIndividualEscribir.Datos;
                         byte[] key_of_the_sector = mifare1KData.GetSectorPassword((int)selectorSector.Value);
@@ -179,9 +179,9 @@ namespace IxreTix
                         // A key remembered for this sector takes precedence over the general read
                         // key.
                         if (key_of_the_sector != null)
-                            spcr.WriteBlock(sci, (byte)selectorSector.Value, (byte)selectorBloque.Value, key_of_the_sector, datosBloque);
+                            lector.WriteBlock(infoTarjeta, (byte)selectorSector.Value, (byte)selectorBloque.Value, key_of_the_sector, datosBloque);
                         else
-                            spcr.WriteBlock(sci, (byte)selectorSector.Value, (byte)selectorBloque.Value, tipoKey, datosBloque);
+                            lector.WriteBlock(infoTarjeta, (byte)selectorSector.Value, (byte)selectorBloque.Value, claveGeneral, datosBloque);
 
                         // sectorBloqueN holds block N − 1 in both layouts, so the written data
                         // goes to the matching view whatever the sector.
@@ -219,7 +219,7 @@ namespace IxreTix
                     {
                         MessageBox.Show(localization.strings.TarjetaNoEncontrada);
                         this.Cursor = Cursors.Default;
-                        spcr.Close();
+                        lector.Close();
                         return;
                     }
                 }
@@ -233,7 +233,7 @@ namespace IxreTix
                 }
             }
             this.Cursor = Cursors.Default;
-            spcr.Close();
+            lector.Close();
         }
 
         private void mifare1KData_RequestShowData(object sender, RequestedShowDataEvent e)
@@ -387,11 +387,11 @@ namespace IxreTix
 
         private void btnEscribirSector_Click(object sender, EventArgs e)
         {
-            byte[] tipoKey;
+            byte[] claveGeneral;
 
             try
             {
-                tipoKey = mifare1KData.ReadPassword;
+                claveGeneral = mifare1KData.ReadPassword;
             }
             catch (Exception ex)
             {
@@ -400,13 +400,13 @@ namespace IxreTix
             }
 
             this.Cursor = Cursors.WaitCursor;
-            if (spcr.Open())
+            if (lector.Open())
             {
                 try
                 {
-                    this.sci = spcr.ReadInfo();
+                    this.infoTarjeta = lector.ReadInfo();
                     Application.DoEvents();
-                    if (this.sci != null)
+                    if (this.infoTarjeta != null)
                     {
                         byte[] datosSector;
                         // Sector 0 writes blocks 1 and 2 only (32 bytes). Other sectors write
@@ -427,9 +427,9 @@ namespace IxreTix
 
                         byte[] key_of_the_sector = mifare1KData.GetSectorPassword((int)selectorSector.Value);
                         if (key_of_the_sector != null)
-                            spcr.WriteSector(sci, (byte)selectorSector.Value, key_of_the_sector, datosSector);
+                            lector.WriteSector(infoTarjeta, (byte)selectorSector.Value, key_of_the_sector, datosSector);
                         else
-                            spcr.WriteSector(sci, (byte)selectorSector.Value, tipoKey, datosSector);
+                            lector.WriteSector(infoTarjeta, (byte)selectorSector.Value, claveGeneral, datosSector);
 
                         mifare1KData.SetData(dataSector.EstadoSector.Leido, (int)selectorSector.Value, datosSector);
                         mifare1KData_RequestShowData(this, new RequestedShowDataEvent((byte)selectorSector.Value, -1));
@@ -438,7 +438,7 @@ namespace IxreTix
                     else
                     {
                         MessageBox.Show(localization.strings.TarjetaNoEncontrada);
-                        spcr.Close();
+                        lector.Close();
                         this.Cursor = Cursors.Default;
                         return;
                     }
@@ -451,19 +451,19 @@ namespace IxreTix
                         MessageBox.Show(ex.Message);
                 }
             }
-            spcr.Close();
+            lector.Close();
             this.Cursor = Cursors.Default;
         }
 
         private void btnCambiarPassword_Click(object sender, EventArgs e)
         {
-            byte[] tipoKey;
+            byte[] claveGeneral;
             byte[] bloqueClaves = new byte[16];
             byte[] datosSector;
 
             try
             {
-                tipoKey = mifare1KData.ReadPassword;
+                claveGeneral = mifare1KData.ReadPassword;
                 // Trailer layout built here: key A in bytes 0 to 5, key B in bytes 10 to 15. Bytes
                 // 6 to 9 are filled from the card once it has been read. Both keys are parsed
                 // before the reader is opened, so a malformed key aborts with no card access.
@@ -477,32 +477,32 @@ namespace IxreTix
             }
 
             this.Cursor = Cursors.WaitCursor;
-            if (spcr == null)
+            if (lector == null)
                 return;
 
-            if (spcr.Open())
+            if (lector.Open())
             {
                 try
                 {
-                    this.sci = spcr.ReadInfo();
-                    if (this.sci != null)
+                    this.infoTarjeta = lector.ReadInfo();
+                    if (this.infoTarjeta != null)
                     {
                         byte[] key_of_the_sector = mifare1KData.GetSectorPassword(Convert.ToInt32(selectorSector.Value));
                         if (key_of_the_sector != null)
                         {
-                            datosSector = spcr.ReadSectorComplete(sci, (byte)selectorSector.Value, key_of_the_sector);
+                            datosSector = lector.ReadSectorComplete(infoTarjeta, (byte)selectorSector.Value, key_of_the_sector);
                             // The trailer block is rebuilt from the card. Bytes 54 to 57 of the
                             // full read are bytes 6 to 9 of block 3 (3 × 16 + 6 = 54). They are
                             // placed unchanged between the new key A and key B, so only the keys
                             // change. Array.Copy needs the read to return at least 58 bytes.
                             Array.Copy(datosSector, 54, bloqueClaves, 6, 4);
-                            spcr.WriteBlock(sci, (byte)selectorSector.Value, 3, key_of_the_sector, bloqueClaves);
+                            lector.WriteBlock(infoTarjeta, (byte)selectorSector.Value, 3, key_of_the_sector, bloqueClaves);
                         }
                         else
                         {
-                            datosSector = spcr.ReadSectorComplete(sci, (byte)selectorSector.Value, tipoKey);
+                            datosSector = lector.ReadSectorComplete(infoTarjeta, (byte)selectorSector.Value, claveGeneral);
                             Array.Copy(datosSector, 54, bloqueClaves, 6, 4);
-                            spcr.WriteBlock(sci, (byte)selectorSector.Value, 3, tipoKey, bloqueClaves);
+                            lector.WriteBlock(infoTarjeta, (byte)selectorSector.Value, 3, claveGeneral, bloqueClaves);
                         }
 
                         // Sector 0 starts its block selector at 1, so asking to show block 0 there
@@ -517,7 +517,7 @@ namespace IxreTix
                     {
                         MessageBox.Show(localization.strings.TarjetaNoEncontrada);
                         this.Cursor = Cursors.Arrow;
-                        spcr.Close();
+                        lector.Close();
                         return;
                     }
                     // After a successful change the key boxes go back to all FF.
@@ -533,7 +533,7 @@ namespace IxreTix
                 }
             }
             this.Cursor = Cursors.Arrow;
-            spcr.Close();
+            lector.Close();
         }
 
         public byte[] getKeyA
@@ -589,8 +589,8 @@ namespace IxreTix
         private void Mifare1KEditor_Load(object sender, EventArgs e)
         {
             // The reader name is added to the title only when one was given.
-            if (spcr.ReaderName != null && spcr.ReaderName != "")
-                this.Text += " [" + spcr.ReaderName + "]";
+            if (lector.ReaderName != null && lector.ReaderName != "")
+                this.Text += " [" + lector.ReaderName + "]";
         }
     }
 }
