@@ -127,7 +127,7 @@ namespace CV2200Library
 		public static extern uint CasForgetReaderGroupA(uint hContext, string szGroupName);
 
 		[DllImport("casmcard.dll")]
-		public static extern uint CasIntroduceReaderA(uint hContext, string szReadeName,
+		public static extern uint CasIntroduceReaderA(uint hContext, string szReaderName,
 								string szDeviceName);
 
 		[DllImport("casmcard.dll")]
@@ -478,10 +478,10 @@ namespace CV2200Library
 								uint iValue);
 
 		[DllImport("casmcard.dll", SetLastError=true)]
-		public static extern uint CasMifareTransfer(uint phCard, byte bBlockNumbere);
+		public static extern uint CasMifareTransfer(uint phCard, byte bBlockNumber);
 
 		[DllImport("casmcard.dll", SetLastError=true)]
-		public static extern uint CasMifareDecrement(uint phCard, byte bBlockNumbere, uint iValue);
+		public static extern uint CasMifareDecrement(uint phCard, byte bBlockNumber, uint iValue);
 
 		//------------- General -------------//
 

@@ -11,7 +11,7 @@ namespace CardLibrary.GenericReaders
     {
         private SpringCardReader springReader;
 
-        private VELDETO6600CardReader veldetoReader;
+        private VELDETO6600CardReader veldeto6600Reader;
 
         private VELDETO4200CardReader veldeto4200Reader;
 
@@ -72,7 +72,7 @@ namespace CardLibrary.GenericReaders
                         this.springReader = new SpringCardReader();
                         break;
                     case ReaderInterface.VELDETO6600:
-                        this.veldetoReader = new VELDETO6600CardReader();
+                        this.veldeto6600Reader = new VELDETO6600CardReader();
                         break;
                     case ReaderInterface.VELDETO4200:
                         this.veldeto4200Reader = new VELDETO4200CardReader();
@@ -103,7 +103,7 @@ namespace CardLibrary.GenericReaders
                 case ReaderInterface.Evolis:
                     return this.springReader.Open();
                 case ReaderInterface.VELDETO6600:
-                    return this.veldetoReader.Open();
+                    return this.veldeto6600Reader.Open();
                 case ReaderInterface.VELDETO4200:
                     return this.veldeto4200Reader.Open();
                 case ReaderInterface.VELDETO2200:
@@ -127,7 +127,7 @@ namespace CardLibrary.GenericReaders
                     this.springReader.Close();
                     break;
                 case ReaderInterface.VELDETO6600:
-                    this.veldetoReader.Close();
+                    this.veldeto6600Reader.Close();
                     break;
                 case ReaderInterface.VELDETO4200:
                     this.veldeto4200Reader.Close();
@@ -156,7 +156,7 @@ namespace CardLibrary.GenericReaders
                 case ReaderInterface.Evolis:
                     return this.springReader.ReadInfo();
                 case ReaderInterface.VELDETO6600:
-                    return this.veldetoReader.ReadInfo();
+                    return this.veldeto6600Reader.ReadInfo();
                 case ReaderInterface.VELDETO4200:
                     return this.veldeto4200Reader.ReadInfo();
                 case ReaderInterface.VELDETO2200:
@@ -201,7 +201,7 @@ namespace CardLibrary.GenericReaders
                 case ReaderInterface.Evolis:
                     return this.springReader.ReadSector((SpringCardInfo)info, sector, key);
                 case ReaderInterface.VELDETO6600:
-                    return this.veldetoReader.ReadSector((VELDETO6600CardInfo)info, sector, key);
+                    return this.veldeto6600Reader.ReadSector((VELDETO6600CardInfo)info, sector, key);
                 case ReaderInterface.VELDETO4200:
                     return this.veldeto4200Reader.ReadSector((VELDETO4200CardInfo)info, sector, key);
                 case ReaderInterface.VELDETO2200:
@@ -224,7 +224,7 @@ namespace CardLibrary.GenericReaders
                 case ReaderInterface.Evolis:
                     return this.springReader.ReadSectorComplete((SpringCardInfo)info, sector, key);
                 case ReaderInterface.VELDETO6600:
-                    return this.veldetoReader.ReadSectorComplete((VELDETO6600CardInfo)info, sector, key);
+                    return this.veldeto6600Reader.ReadSectorComplete((VELDETO6600CardInfo)info, sector, key);
                 case ReaderInterface.VELDETO4200:
                     return this.veldeto4200Reader.ReadSectorComplete((VELDETO4200CardInfo)info, sector, key);
                 case ReaderInterface.VELDETO2200:
@@ -248,7 +248,7 @@ namespace CardLibrary.GenericReaders
                     this.springReader.WriteSector((SpringCardInfo)info, sector, key, data);
                     break;
                 case ReaderInterface.VELDETO6600:
-                    this.veldetoReader.WriteSector((VELDETO6600CardInfo)info, sector, key, data);
+                    this.veldeto6600Reader.WriteSector((VELDETO6600CardInfo)info, sector, key, data);
                     break;
                 case ReaderInterface.VELDETO4200:
                     this.veldeto4200Reader.WriteSector((VELDETO4200CardInfo)info, sector, key, data);
@@ -278,7 +278,7 @@ namespace CardLibrary.GenericReaders
                     this.springReader.WriteBlock((SpringCardInfo)info, sector, block, key, data);
                     break;
                 case ReaderInterface.VELDETO6600:
-                    this.veldetoReader.WriteBlock((VELDETO6600CardInfo)info, sector, block, key, data);
+                    this.veldeto6600Reader.WriteBlock((VELDETO6600CardInfo)info, sector, block, key, data);
                     break;
                 case ReaderInterface.VELDETO4200:
                     this.veldeto4200Reader.WriteBlock((VELDETO4200CardInfo)info, sector, block, key, data);

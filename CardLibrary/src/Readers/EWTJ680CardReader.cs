@@ -129,14 +129,14 @@ namespace CardLibrary.Readers
             return ReadInfo();
         }
 
-        public byte[] ReadSector(EWTJ680CardInfo eWTJ680CardInfo, byte sector, byte[] key)
+        public byte[] ReadSector(EWTJ680CardInfo info, byte sector, byte[] key)
         {
-            return ReadMifare(eWTJ680CardInfo, sector, key);
+            return ReadMifare(info, sector, key);
         }
 
-        public byte[] ReadSectorComplete(EWTJ680CardInfo eWTJ680CardInfo, byte sector, byte[] key)
+        public byte[] ReadSectorComplete(EWTJ680CardInfo info, byte sector, byte[] key)
         {
-            return ReadMifareComplete(eWTJ680CardInfo, sector, key);
+            return ReadMifareComplete(info, sector, key);
         }
 
         /// <summary>

@@ -477,13 +477,13 @@ namespace CardLibrary.Readers
             short ret;
 
             byte divisor = 0;
-            byte param3 = 0;
+            byte afi = 0;
             byte[] atq = new byte[11];
 
             byte[] atr = new byte[32];
             byte atrLen = 32;
 
-            ret = SPROX.B_SelectAny(param3, atq);
+            ret = SPROX.B_SelectAny(afi, atq);
             if (ret == 0)
             {
                 info.ATQ = atq;
