@@ -52,16 +52,16 @@ namespace CardLibrary.Readers
         {
             // Non-MIFARE technologies yield null. So do MIFARE subtypes other than 1K, 4K and
             // DESFire, such as Ultralight.
-            if (info.MIFAREType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFAREType.NoAplicable)
+            if (info.MIFAREType == SpringCardInfo.SpringCardMIFAREType.NoAplicable)
             {
                 return null;
             }
 
-            if (info.MIFARESubType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFARESubtype.MIFARE_1K || info.MIFARESubType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFARESubtype.MIFARE_4K)
+            if (info.MIFARESubType == SpringCardInfo.SpringCardMIFARESubtype.MIFARE_1K || info.MIFARESubType == SpringCardInfo.SpringCardMIFARESubtype.MIFARE_4K)
             {
                 return ReadMifare(info, sector, key);
             }
-            else if (info.MIFARESubType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFARESubtype.DESFIRE)
+            else if (info.MIFARESubType == SpringCardInfo.SpringCardMIFARESubtype.DESFIRE)
             {
                 throw new NotImplementedException();
             }
@@ -71,16 +71,16 @@ namespace CardLibrary.Readers
 
         public byte[] ReadSectorComplete(SpringCardInfo info, byte sector, byte[] key)
         {
-            if (info.MIFAREType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFAREType.NoAplicable)
+            if (info.MIFAREType == SpringCardInfo.SpringCardMIFAREType.NoAplicable)
             {
                 return null;
             }
 
-            if (info.MIFARESubType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFARESubtype.MIFARE_1K || info.MIFARESubType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFARESubtype.MIFARE_4K)
+            if (info.MIFARESubType == SpringCardInfo.SpringCardMIFARESubtype.MIFARE_1K || info.MIFARESubType == SpringCardInfo.SpringCardMIFARESubtype.MIFARE_4K)
             {
                 return ReadMifareComplete(info, sector, key);
             }
-            else if (info.MIFARESubType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFARESubtype.DESFIRE)
+            else if (info.MIFARESubType == SpringCardInfo.SpringCardMIFARESubtype.DESFIRE)
             {
                 throw new NotImplementedException();
             }
@@ -181,18 +181,18 @@ namespace CardLibrary.Readers
 
         public void WriteSector(SpringCardInfo info, byte sector, byte[] key, byte[] data)
         {
-            if (info.MIFAREType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFAREType.NoAplicable)
+            if (info.MIFAREType == SpringCardInfo.SpringCardMIFAREType.NoAplicable)
             {
                 return;
             }
 
             // Not an else-if: a 1K or 4K write falls through to the DESFire test, which cannot
             // match, so it returns normally.
-            if (info.MIFARESubType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFARESubtype.MIFARE_1K || info.MIFARESubType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFARESubtype.MIFARE_4K)
+            if (info.MIFARESubType == SpringCardInfo.SpringCardMIFARESubtype.MIFARE_1K || info.MIFARESubType == SpringCardInfo.SpringCardMIFARESubtype.MIFARE_4K)
             {
                 WriteMifare(info, sector, key, data);
             }
-            if (info.MIFARESubType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFARESubtype.DESFIRE)
+            if (info.MIFARESubType == SpringCardInfo.SpringCardMIFARESubtype.DESFIRE)
             {
                 throw new NotImplementedException();
             }
@@ -200,16 +200,16 @@ namespace CardLibrary.Readers
 
         public void WriteBlock(SpringCardInfo info, byte sector, byte block, byte[] key, byte[] data)
         {
-            if (info.MIFAREType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFAREType.NoAplicable)
+            if (info.MIFAREType == SpringCardInfo.SpringCardMIFAREType.NoAplicable)
             {
                 return;
             }
 
-            if (info.MIFARESubType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFARESubtype.MIFARE_1K || info.MIFARESubType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFARESubtype.MIFARE_4K)
+            if (info.MIFARESubType == SpringCardInfo.SpringCardMIFARESubtype.MIFARE_1K || info.MIFARESubType == SpringCardInfo.SpringCardMIFARESubtype.MIFARE_4K)
             {
                 WriteMifare(info, sector, block, key, data);
             }
-            if (info.MIFARESubType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFARESubtype.DESFIRE)
+            if (info.MIFARESubType == SpringCardInfo.SpringCardMIFARESubtype.DESFIRE)
             {
                 throw new NotImplementedException();
             }
@@ -304,7 +304,7 @@ namespace CardLibrary.Readers
         /// </summary>
         public void Deselect(SpringCardInfo info)
         {
-            if (info.MIFAREType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFAREType.NoAplicable)
+            if (info.MIFAREType == SpringCardInfo.SpringCardMIFAREType.NoAplicable)
             {
                 return;
             }
@@ -317,7 +317,7 @@ namespace CardLibrary.Readers
             {
                 SPROX.B_Halt(info.ATQ);
             }
-            else if (info.MIFARESubType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFARESubtype.DESFIRE)
+            else if (info.MIFARESubType == SpringCardInfo.SpringCardMIFARESubtype.DESFIRE)
             {
                 throw new NotImplementedException();
             }
@@ -392,11 +392,11 @@ namespace CardLibrary.Readers
 
                 // For A and B cards, a second select fills in the ATQ, SAK and subtype; every
                 // other tech type keeps only its name.
-                if (sInfo.MIFAREType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFAREType.A)
+                if (sInfo.MIFAREType == SpringCardInfo.SpringCardMIFAREType.A)
                 {
                     Lookup14443A(sInfo);
                 }
-                else if (sInfo.MIFAREType == CardLibrary.Cards.SpringCardInfo.SpringCardMIFAREType.B)
+                else if (sInfo.MIFAREType == SpringCardInfo.SpringCardMIFAREType.B)
                 {
                     Lookup14443B(sInfo);
                 }

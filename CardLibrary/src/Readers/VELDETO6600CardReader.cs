@@ -46,9 +46,9 @@ namespace CardLibrary.Readers
 
         #region Find
 
-        private Cards.VELDETO6600CardInfo FindCard()
+        private VELDETO6600CardInfo FindCard()
         {
-            Cards.VELDETO6600CardInfo lCard = new Cards.VELDETO6600CardInfo();
+            VELDETO6600CardInfo lCard = new VELDETO6600CardInfo();
 
             // Before the request, every sector from 0 to 14 gets an all-0xFF key stored; sector 15
             // is not included in the loop.
