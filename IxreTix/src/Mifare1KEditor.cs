@@ -540,25 +540,18 @@ namespace IxreTix
         {
             get
             {
-                try
+                byte[] contraseña = new byte[6];
+                string temp = txtKeyA.Text.Replace(" ", string.Empty);
+                // Spaces are ignored, and exactly 12 hex digits are needed to give 6 bytes;
+                // "FF FF FF FF FF FF" gives six 0xFF. A non-hex digit makes Convert.ToByte
+                // throw FormatException, which reaches the caller like the length error.
+                if (temp.Length != 12)
+                    throw new Exception("KEY A: " + localization.strings.longitudPasswordErronea);
+                for (int i = 0; i < temp.Length; i += 2)
                 {
-                    byte[] contraseña = new byte[6];
-                    string temp = txtKeyA.Text.Replace(" ", string.Empty);
-                    // Spaces are ignored, and exactly 12 hex digits are needed to give 6 bytes;
-                    // "FF FF FF FF FF FF" gives six 0xFF. A non-hex digit makes Convert.ToByte
-                    // throw FormatException, which reaches the caller like the length error.
-                    if (temp.Length != 12)
-                        throw new Exception("KEY A: " + localization.strings.longitudPasswordErronea);
-                    for (int i = 0; i < temp.Length; i += 2)
-                    {
-                        contraseña[i / 2] = Convert.ToByte(temp.Substring(i, 2), 16);
-                    }
-                    return contraseña;
+                    contraseña[i / 2] = Convert.ToByte(temp.Substring(i, 2), 16);
                 }
-                catch (Exception e)
-                {
-                    throw e;
-                }
+                return contraseña;
             }
         }
 
@@ -566,23 +559,16 @@ namespace IxreTix
         {
             get
             {
-                try
+                byte[] contraseña = new byte[6];
+                string temp = txtKeyB.Text.Replace(" ", string.Empty);
+                // Same rule as key A: 12 hex digits once spaces are removed.
+                if (temp.Length != 12)
+                    throw new Exception("KEY B: " + localization.strings.longitudPasswordErronea);
+                for (int i = 0; i < temp.Length; i += 2)
                 {
-                    byte[] contraseña = new byte[6];
-                    string temp = txtKeyB.Text.Replace(" ", string.Empty);
-                    // Same rule as key A: 12 hex digits once spaces are removed.
-                    if (temp.Length != 12)
-                        throw new Exception("KEY B: " + localization.strings.longitudPasswordErronea);
-                    for (int i = 0; i < temp.Length; i += 2)
-                    {
-                        contraseña[i / 2] = Convert.ToByte(temp.Substring(i, 2), 16);
-                    }
-                    return contraseña;
+                    contraseña[i / 2] = Convert.ToByte(temp.Substring(i, 2), 16);
                 }
-                catch (Exception e)
-                {
-                    throw e;
-                }
+                return contraseña;
             }
         }
 

@@ -224,9 +224,9 @@ namespace CardLibrary.Readers
             {
                 try
                 {
-                    ret = EWTJ_680LibraryClass.E680_Close_ComPort();
-                    ret = EWTJ_680LibraryClass.E680_Open_ComPort(portNumber != EMPTY_PORT_NUMBER ? portNumber : 3);
-                    ret = EWTJ_680LibraryClass.E680_Request_CardSN(serialBuffer);
+                    EWTJ_680LibraryClass.E680_Close_ComPort();
+                    EWTJ_680LibraryClass.E680_Open_ComPort(portNumber != EMPTY_PORT_NUMBER ? portNumber : 3);
+                    EWTJ_680LibraryClass.E680_Request_CardSN(serialBuffer);
                 }
                 catch (Exception)
                 {

@@ -613,7 +613,6 @@ namespace CardLibrary.Readers
         public String MifareClassicWrite(Byte block, Byte[] key, Byte dataLength, Byte[] data)
         {
             string BlockHex = block.ToString("X2");
-            string Len = dataLength.ToString("X2");
             string Result = "";
             int i;
             for (i = 0; i < data.Length; i++)

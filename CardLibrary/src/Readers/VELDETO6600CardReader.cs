@@ -219,10 +219,6 @@ namespace CardLibrary.Readers
                 {
                     throw new Exception(Strings.Longitud32);
                 }
-                byte[] data1 = new byte[16];
-                byte[] data2 = new byte[16];
-                Array.Copy(data, 0, data1, 0, 16);
-                Array.Copy(data, 16, data2, 0, 16);
                 ret = CV6600Library.VELDETO6600.MF_HLWrite(0, 0, 1, 1, serial, data);
                 // The second write runs only if the first returned 0; otherwise the first error
                 // code is the one mapped below.

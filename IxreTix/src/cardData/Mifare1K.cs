@@ -133,27 +133,20 @@ namespace IxreTix.cardData
         {
             get
             {
-                try
+                byte[] b = new byte[6];
+                // Spaces are stripped first, so "FF FF FF FF FF FF" becomes 12 hex digits and
+                // yields six 0xFF bytes.
+                string s = pass.Text.Replace(" ", string.Empty);
+                if (s.Length != 12)
                 {
-                    byte[] b = new byte[6];
-                    // Spaces are stripped first, so "FF FF FF FF FF FF" becomes 12 hex digits and
-                    // yields six 0xFF bytes.
-                    string s = pass.Text.Replace(" ", string.Empty);
-                    if (s.Length != 12)
-                    {
-                        throw new Exception(strings.longitudPasswordErronea);
-                    }
-                    for (int i = 0; i < s.Length; i += 2)
-                    {
-                        // Non-hex characters make Convert.ToByte throw.
-                        b[i / 2] = Convert.ToByte(s.Substring(i, 2), 16);
-                    }
-                    return b;
+                    throw new Exception(strings.longitudPasswordErronea);
                 }
-                catch (Exception ex)
+                for (int i = 0; i < s.Length; i += 2)
                 {
-                    throw ex;
+                    // Non-hex characters make Convert.ToByte throw.
+                    b[i / 2] = Convert.ToByte(s.Substring(i, 2), 16);
                 }
+                return b;
             }
         }
 
